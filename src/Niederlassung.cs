@@ -28,7 +28,7 @@ namespace Gold_Ticker
         internal string Oeffnungszeiten;
         internal string Telefon;
         public static string PathLibrary { get; private set; } = "";
-        internal static string DownloadUrl { get; private set; } = "https://app-data.bullion-prices.example/Niederlassung.xml";
+        internal static string DownloadUrl { get; set; } = "https://app-data.bullion-prices.example/Niederlassung.xml";
         public static string FileName { get; private set; } = "Niederlassung.xml";
         public static String Mode { get; private set; } = "";
 

@@ -28,7 +28,7 @@ namespace Gold_Ticker
         public static List<Produkt[]> ItemsForTablets = null;
         public static string LastUpdateText { get; set; } = "";
         public static string PathLibrary { get; private set; } = "";
-        internal static string DownloadUrl { get; private set; } = "https://app-data.bullion-prices.example/datamanager/getProductData.aspx";
+        internal static string DownloadUrl { get; set; } = "https://app-data.bullion-prices.example/datamanager/getProductData.aspx";
         public static string FileName { get; private set; } = "Produkte.xml";
         public static String Mode { get; set; } = "";
         /// <summary>

@@ -19,7 +19,7 @@ namespace Gold_Ticker
         internal String InfoSeiteURL;
         internal String Bild;
         public static string PathLibrary { get; private set; } = "";
-        internal static string DownloadUrl { get; private set; } = "https://app-data.bullion-prices.example/service.xml";
+        internal static string DownloadUrl { get; set; } = "https://app-data.bullion-prices.example/service.xml";
         public static string FileName { get; private set; } = "Service.xml";
         public static String Mode { get; private set; } = "";
 

@@ -27,6 +27,7 @@ namespace Gold_Ticker.Class
         static public List<Favorit[]> ItemsForTablets = null;
         static public string PathLibrary { get; private set; } = "";
         static public string FileName { get; private set; } = "Favoriten.xml";
+        static internal string AlarmUrl { get; set; } = "https://monitor.metals-dealer.example/appbackend/syncAlarm.aspx";
 
         /// <summary>
         /// This is one static format shared by all instances and set again by each constructor; it
@@ -226,11 +227,13 @@ namespace Gold_Ticker.Class
 
         /// <summary>
         /// Alarmwert 0 is what PushAlarmsToServer uses to leave a favourite out of the upload, so
-        /// after this the server no longer gets the alarm.
+        /// after this the server no longer gets the alarm. The button text is cleared as well, so
+        /// the row offers a new alarm again.
         /// </summary>
         public void DeletePriceAlert()
         {
             AlarmStatus = "";
+            AlarmButtonText = "";
             Alarmwert = 0;
             AlarmVglOperator = "";
         }
@@ -520,7 +523,7 @@ namespace Gold_Ticker.Class
 
                         //upload
                         WebClient webClient = new WebClient();
-                        Uri uri = new Uri("https://monitor.metals-dealer.example/appbackend/syncAlarm.aspx");     // Uri define with the url
+                        Uri uri = new Uri(AlarmUrl);     // Uri define with the url
                         var data = new NameValueCollection
                         {
                             ["token"] = devicetoken,
@@ -548,7 +551,7 @@ namespace Gold_Ticker.Class
                 try
                 {
                     WebClient webClient = new WebClient();
-                    Uri uri = new Uri("https://monitor.metals-dealer.example/appbackend/syncAlarm.aspx");     // Uri define with the url
+                    Uri uri = new Uri(AlarmUrl);     // Uri define with the url
                     var data = new NameValueCollection
                     {
                         ["token"] = devicetoken,

@@ -22,7 +22,7 @@ namespace Gold_Ticker.Class
         static public string Platin_EUR { get; private set; } = "";
         static public string Palladium_EUR { get; private set; } = "";
 
-        static internal string ServerUrl { get; private set; } = "https://app-data.metals-dealer.example/londonspot/getAll.aspx?mode=native";
+        static internal string ServerUrl { get; set; } = "https://app-data.metals-dealer.example/londonspot/getAll.aspx?mode=native";
         static public string LastUpdate { get; private set; } = "";
 
         static public TimeSpan RefreshIntervall { get; private set; } = TimeSpan.FromSeconds(30);

@@ -10,7 +10,7 @@ namespace Gold_Ticker.Class
     public class MenuDatenschutz
     {
         static public string PathLibrary { get; private set; } = "";
-        static internal string DownloadUrl { get; private set; } = "https://app-data.metals-dealer.example/infocard.xml";
+        static internal string DownloadUrl { get; set; } = "https://app-data.metals-dealer.example/infocard.xml";
         static public string FileName { get; private set; } = "Menu.xml";
         static public string Mode { get; private set; } = "";
 
@@ -93,7 +93,7 @@ namespace Gold_Ticker.Class
             {
                 Android.Content.ISharedPreferencesEditor editor = Android.Preferences.PreferenceManager.GetDefaultSharedPreferences(Android.App.Application.Context).Edit();
                 string xmlString = xmldoc.OuterXml;
-                editor.PutString("ServiceXML", xmlString);
+                editor.PutString("MenuXML", xmlString);
                 editor.Commit();
             }
         }
@@ -132,7 +132,7 @@ namespace Gold_Ticker.Class
             {
                 try
                 {
-                    string xmlString = Android.Preferences.PreferenceManager.GetDefaultSharedPreferences(Android.App.Application.Context).GetString("ServiceXML", "");
+                    string xmlString = Android.Preferences.PreferenceManager.GetDefaultSharedPreferences(Android.App.Application.Context).GetString("MenuXML", "");
                     xmldoc.LoadXml(xmlString);
 
                     // load the data

@@ -212,6 +212,7 @@ namespace Gold_Ticker.Droid.Resources.Model
                                 {
                                     al = builder.Create();
                                     DBpreisAlarm = text_entry_view.FindViewById<TextView>(Resource.Id.dbpreisAlarmTextView);
+                                    DBpreisAlarm.KeyPress += DBpreisAlarmKeyPressHandler;
                                     DBpreisAlarm.FocusableInTouchMode = true;
                                     DBpreisAlarm.InputType = Android.Text.InputTypes.ClassNumber | Android.Text.InputTypes.NumberFlagDecimal;
                                     posi = position;

@@ -232,6 +232,7 @@ namespace Gold_Ticker.Droid.Resources.Model
                                     this.al = builder.Create();
 
                                     DBpreisAlarm = text_entry_view.FindViewById<TextView>(Resource.Id.textViewListitemDBpreisAlarm);
+                                    DBpreisAlarm.KeyPress += DBpreisAlarmKeyPressHandler1;
                                     this.DBpreisAlarm.FocusableInTouchMode = true;
                                     DBpreisAlarm.InputType = Android.Text.InputTypes.ClassNumber | Android.Text.InputTypes.NumberFlagDecimal;
 
@@ -411,6 +412,7 @@ namespace Gold_Ticker.Droid.Resources.Model
                                         this.al2 = builder2.Create();
 
                                         DBpreisAlarm2 = text_entry_view.FindViewById<TextView>(Resource.Id.textViewListitemDBpreisAlarm);
+                                        DBpreisAlarm2.KeyPress += DBpreisAlarmKeyPressHandler2;
                                         this.DBpreisAlarm2.FocusableInTouchMode = true;
                                         DBpreisAlarm2.InputType = Android.Text.InputTypes.ClassNumber | Android.Text.InputTypes.NumberFlagDecimal;
 
@@ -642,7 +644,7 @@ namespace Gold_Ticker.Droid.Resources.Model
                         PreiseActivity.favoritenListe[posi*2+1].SetPriceAlert2(DBpreisAlarm2.Text);
                         HideKeyboard(DBpreisAlarm2);
 
-                        al.Dismiss();
+                        al2.Dismiss();
 
                         Gold_Ticker.Class.Favorit.PushAlarmsToServer(PreiseActivity.favoritenListe, FirebaseInstanceId.Instance.Token,
                         FirebaseIIDService.HoleDeviceInfos(), FirebaseIIDService.HoleBaseOS());
@@ -653,7 +655,7 @@ namespace Gold_Ticker.Droid.Resources.Model
                     {
                         PreiseActivity.favoritenListe[posi*2+1].DeletePriceAlert();
                         HideKeyboard(DBpreisAlarm2);
-                        al.Dismiss();
+                        al2.Dismiss();
                         var d2 = AddDialogTextEntry2();
                         DBpreisAlarm2.Text = nszDate;
                         d2.Show();

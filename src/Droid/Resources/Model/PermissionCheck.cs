@@ -14,6 +14,15 @@ namespace Gold_Ticker.Droid.Resources.Model
     class PermissionCheck
     {
         private TextView DBpreisAlarm;
+        private Activity activity;
+
+        /// <summary>
+        /// The activity checks and asks for the permissions.
+        /// </summary>
+        public PermissionCheck(Activity activity)
+        {
+            this.activity = activity;
+        }
 
         /// <summary>
         /// Permissions the dialog refers to; checkPermissions walks over this array.
@@ -32,12 +41,16 @@ namespace Gold_Ticker.Droid.Resources.Model
         {
             for (int i = 0; i < permissions.Length; i++)
             {
+                if (activity.CheckSelfPermission(permissions[i]) != Android.Content.PM.Permission.Granted)
+                {
+                    ReqPermissions(permissions[i]);
+                }
             }
         }
 
         private void ReqPermissions(string v)
         {
-
+            activity.RequestPermissions(new string[] { v }, 0);
         }
 
         /// <summary>
