@@ -88,7 +88,14 @@ namespace Server
                 }
                 catch (Exception ex)
                 {
-                    Answer(context.Response, 500, ex.Message);
+                    try
+                    {
+                        Answer(context.Response, 500, ex.Message);
+                    }
+                    catch (Exception)
+                    {
+                        // the client has gone
+                    }
                 }
             }
         }

@@ -33,6 +33,17 @@ namespace Gold_Ticker.Tests
             Device.RunPending();
         }
 
+        /// <summary>
+        /// The gold ounce as the only favourite, with an alarm of 2000 set on the favourites screen.
+        /// </summary>
+        static void AlarmAufUnze()
+        {
+            Zeile<ImageView>(3, Resource.Id.preiseLl_ImageFavorit).PerformClick();
+            Klick(Resource.Id.btnFavoriten);
+            Zeile<EditText>(0, Resource.Id.listview_itemImage).PerformClick();
+            Eingeben("2000", enter: false);
+        }
+
         [Fact]
         public void Preise_je_Metall_mit_London_Spot_und_Stand()
         {
@@ -158,11 +169,7 @@ namespace Gold_Ticker.Tests
             using (TestGeraet g = new TestGeraet())
             {
                 g.Starten();
-                Zeile<ImageView>(3, Resource.Id.preiseLl_ImageFavorit).PerformClick();
-                Klick(Resource.Id.btnFavoriten);
-
-                Zeile<EditText>(0, Resource.Id.listview_itemImage).PerformClick();
-                Eingeben("2000", enter: false);
+                AlarmAufUnze();
                 Assert.Equal("Mein Preisziel: 2.000,00 EUR", Text(0, Resource.Id.listview_itemImage));
                 Warten(() => g.Server.Alarms.Any(a => a.Produkt == "1003/31" && a.Operator == "gt" && a.Ziel == 2000));
                 g.Neustart();
@@ -205,15 +212,15 @@ namespace Gold_Ticker.Tests
             using (TestGeraet g = new TestGeraet())
             {
                 g.Starten();
-                Zeile<ImageView>(3, Resource.Id.preiseLl_ImageFavorit).PerformClick();
-                Klick(Resource.Id.btnFavoriten);
-                Zeile<EditText>(0, Resource.Id.listview_itemImage).PerformClick();
-                Eingeben("2000", enter: false);
+                AlarmAufUnze();
                 Warten(() => g.Server.Alarms.Count == 1);
                 File.WriteAllText(g.ServerDatei("Produkte.xml"), File.ReadAllText(g.ServerDatei("Produkte.xml")).Replace("1.834,50", "2.050,00"));
                 Device.Back();
                 Klick(Resource.Id.btnFavoriten);
                 Warten(() => PreiseActivity.favoritenListe[0].AlarmStatus == "");
+                Klick(Resource.Id.btnMenu);
+                Device.Back();
+                Assert.Equal("Preisalarm einrichten", Text(0, Resource.Id.listview_itemImage));
                 g.Neustart();
                 Klick(Resource.Id.btnFavoriten);
                 Assert.Equal("Preisalarm einrichten", Text(0, Resource.Id.listview_itemImage));

@@ -15,6 +15,28 @@ namespace Gold_Ticker.Tests
     /// </summary>
     public class RegelTests
     {
+        /// <summary>
+        /// Runs the test with a temporary home folder holding Documents and Library, the layout
+        /// the iOS branches and Settings write into.
+        /// </summary>
+        static void ImHeimordner(Action<string> test)
+        {
+            string home = Environment.GetEnvironmentVariable("HOME");
+            string ordner = Path.Combine(Path.GetTempPath(), "gold-ticker-home-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(Path.Combine(ordner, "Documents"));
+            Directory.CreateDirectory(Path.Combine(ordner, "Library"));
+            Environment.SetEnvironmentVariable("HOME", ordner);
+            try
+            {
+                test(ordner);
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("HOME", home);
+                Directory.Delete(ordner, true);
+            }
+        }
+
         static Produkt Unze(string verkauf = "1.834,50") => new Produkt("1003", "31", "Goldbarren 1 Unze", "Goldbarren", verkauf, "1.790,20", "steuerfrei", "EUR", "14.12.2026 09:30 Uhr");
 
         [Fact]
@@ -175,12 +197,7 @@ namespace Gold_Ticker.Tests
         [Fact]
         public void IOS_Dateien_in_Library()
         {
-            string home = Environment.GetEnvironmentVariable("HOME");
-            string ordner = Path.Combine(Path.GetTempPath(), "gold-ticker-ios-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(Path.Combine(ordner, "Documents"));
-            Directory.CreateDirectory(Path.Combine(ordner, "Library"));
-            Environment.SetEnvironmentVariable("HOME", ordner);
-            try
+            ImHeimordner(ordner =>
             {
                 using TestGeraet g = new TestGeraet(offline: true);
                 Assert.Empty(Produkt.getDataListFromServer(DeviceBSSystem.IOS));
@@ -205,22 +222,13 @@ namespace Gold_Ticker.Tests
                 Favorit geladen = Favorit.LoadFromLokalDevice(DeviceBSSystem.IOS).Single();
                 Assert.Equal(2000, geladen.Alarmwert);
                 Assert.Same(geladen, Favorit.Items[0]);
-            }
-            finally
-            {
-                Environment.SetEnvironmentVariable("HOME", home);
-            }
+            });
         }
 
         [Fact]
         public void Einstellungen_Startseite_und_Vorgaben()
         {
-            string home = Environment.GetEnvironmentVariable("HOME");
-            string ordner = Path.Combine(Path.GetTempPath(), "gold-ticker-settings-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(Path.Combine(ordner, "Documents"));
-            Directory.CreateDirectory(Path.Combine(ordner, "Library"));
-            Environment.SetEnvironmentVariable("HOME", ordner);
-            try
+            ImHeimordner(ordner =>
             {
                 Settings neu = new Settings();
                 Assert.Equal("", neu.startScreen);
@@ -234,11 +242,7 @@ namespace Gold_Ticker.Tests
                 Assert.Equal("", kaputt.lastChange);
                 kaputt.setStartScreen("Preise");
                 Assert.Equal("Preise", new Settings().startScreen);
-            }
-            finally
-            {
-                Environment.SetEnvironmentVariable("HOME", home);
-            }
+            });
         }
     }
 }
