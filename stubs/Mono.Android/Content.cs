@@ -52,7 +52,6 @@ namespace Android.Content
     public enum ActivityFlags
     {
         NoAnimation = 0x10000,
-        ClearTop = 0x4000000,
         NewTask = 0x10000000,
         NoHistory = 0x40000000
     }
@@ -79,12 +78,10 @@ namespace Android.Content
         public Intent SetPackage(string packageName) { Package = packageName; return this; }
         public Intent PutExtra(string name, string value) => Put(name, value);
         public Intent PutExtra(string name, int value) => Put(name, value);
-        public Intent PutExtra(string name, bool value) => Put(name, value);
         Intent Put(string name, object value) { extras[name] = value; return this; }
 
         public string GetStringExtra(string name) => extras.TryGetValue(name, out object v) ? v as string : null;
         public int GetIntExtra(string name, int defaultValue) => extras.TryGetValue(name, out object v) && v is int i ? i : defaultValue;
-        public bool GetBooleanExtra(string name, bool defaultValue) => extras.TryGetValue(name, out object v) && v is bool b ? b : defaultValue;
 
         public override string ToString() => "Intent { " + (Action != null ? "act=" + Action + " " : "") + (Data != null ? "dat=" + Data + " " : "")
             + (Package != null ? "pkg=" + Package + " " : "") + (TargetType != null ? "cmp=" + TargetType.FullName + " " : "") + "}";
@@ -106,19 +103,13 @@ namespace Android.Content
     public interface ISharedPreferences
     {
         string GetString(string key, string defValue);
-        int GetInt(string key, int defValue);
-        bool GetBoolean(string key, bool defValue);
         ISharedPreferencesEditor Edit();
     }
 
     public interface ISharedPreferencesEditor
     {
         ISharedPreferencesEditor PutString(string key, string value);
-        ISharedPreferencesEditor PutInt(string key, int value);
-        ISharedPreferencesEditor PutBoolean(string key, bool value);
-        ISharedPreferencesEditor Remove(string key);
         bool Commit();
-        void Apply();
     }
 }
 
@@ -297,31 +288,22 @@ namespace Android.Preferences
 
     /// <summary>
     /// The default preferences: one XML file (Android's format) in shared_prefs/ of the device's
-    /// data folder, read when first needed and written by Commit/Apply.
+    /// data folder, read when first needed and written by Commit.
     /// </summary>
     internal sealed class SharedPreferences : ISharedPreferences
     {
         static readonly object gate = new object();
-        static readonly object removed = new object();
         static SharedPreferences current;
         readonly string file;
-        readonly Dictionary<string, object> values = new Dictionary<string, object>();
+        readonly Dictionary<string, string> values = new Dictionary<string, string>();
 
         SharedPreferences(string file)
         {
             this.file = file;
             if (!File.Exists(file))
                 return;
-            foreach (XElement e in XDocument.Load(file).Root.Elements())
-            {
-                string key = (string)e.Attribute("name");
-                switch (e.Name.LocalName)
-                {
-                    case "string": values[key] = e.Value; break;
-                    case "int": values[key] = (int)e.Attribute("value"); break;
-                    case "boolean": values[key] = (bool)e.Attribute("value"); break;
-                }
-            }
+            foreach (XElement e in XDocument.Load(file).Root.Elements("string"))
+                values[(string)e.Attribute("name")] = e.Value;
         }
 
         internal static SharedPreferences Default
@@ -332,27 +314,22 @@ namespace Android.Preferences
         /// <summary>Drops the cache, so the file is read again (a new process).</summary>
         internal static void Forget() { lock (gate) current = null; }
 
-        // A stored value of another type throws InvalidCastException, like Android's ClassCastException.
-        public string GetString(string key, string defValue) { lock (values) return values.TryGetValue(key, out object v) ? (string)v : defValue; }
-        public int GetInt(string key, int defValue) { lock (values) return values.TryGetValue(key, out object v) ? (int)v : defValue; }
-        public bool GetBoolean(string key, bool defValue) { lock (values) return values.TryGetValue(key, out object v) ? (bool)v : defValue; }
+        public string GetString(string key, string defValue) { lock (values) return values.TryGetValue(key, out string v) ? v : defValue; }
 
         public ISharedPreferencesEditor Edit() => new Editor(this);
 
-        void Write(Dictionary<string, object> changes)
+        void Write(Dictionary<string, string> changes)
         {
             lock (values)
             {
-                foreach (KeyValuePair<string, object> change in changes)
+                foreach (KeyValuePair<string, string> change in changes)
                 {
-                    if (change.Value == removed)
+                    if (change.Value == null)
                         values.Remove(change.Key);
                     else
                         values[change.Key] = change.Value;
                 }
-                var map = new XElement("map", values.Select(v => v.Value is string s
-                    ? new XElement("string", new XAttribute("name", v.Key), s)
-                    : new XElement(v.Value is int ? "int" : "boolean", new XAttribute("name", v.Key), new XAttribute("value", v.Value.ToString().ToLowerInvariant()))));
+                var map = new XElement("map", values.Select(v => new XElement("string", new XAttribute("name", v.Key), v.Value)));
                 string temp = file + ".tmp";
                 File.WriteAllText(temp, "<?xml version='1.0' encoding='utf-8' standalone='yes' ?>\n" + map);
                 File.Move(temp, file, true);
@@ -362,16 +339,13 @@ namespace Android.Preferences
         sealed class Editor : ISharedPreferencesEditor
         {
             readonly SharedPreferences owner;
-            readonly Dictionary<string, object> changes = new Dictionary<string, object>();
+            readonly Dictionary<string, string> changes = new Dictionary<string, string>();
 
             internal Editor(SharedPreferences owner) { this.owner = owner; }
 
-            public ISharedPreferencesEditor PutString(string key, string value) => Set(key, value ?? removed);
-            public ISharedPreferencesEditor PutInt(string key, int value) => Set(key, value);
-            public ISharedPreferencesEditor PutBoolean(string key, bool value) => Set(key, value);
-            public ISharedPreferencesEditor Remove(string key) => Set(key, removed);
+            public ISharedPreferencesEditor PutString(string key, string value) => Set(key, value);
 
-            ISharedPreferencesEditor Set(string key, object value)
+            ISharedPreferencesEditor Set(string key, string value)
             {
                 lock (changes)
                     changes[key] = value;
@@ -387,8 +361,6 @@ namespace Android.Preferences
                 }
                 return true;
             }
-
-            public void Apply() => Commit();
         }
     }
 }

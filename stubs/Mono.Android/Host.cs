@@ -177,12 +177,6 @@ namespace Android.App
             }
             if (!typeof(Activity).IsAssignableFrom(type))
                 throw new ActivityNotFoundException("Unable to find explicit activity class " + type.FullName);
-            if ((intent.Flags & ActivityFlags.ClearTop) != 0 && Stack.Any(a => a.GetType() == type))
-            {
-                while (Current.GetType() != type)
-                    Remove(Current, false);
-                Remove(Current, false);
-            }
             Activity below = Current;
             var activity = (Activity)Activator.CreateInstance(type);
             activity.Intent = intent;

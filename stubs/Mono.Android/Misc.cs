@@ -36,7 +36,6 @@ namespace Android
         {
             public const int SimpleListItem1 = 0x01090003;
             public const int SimpleSpinnerItem = 0x01090008;
-            public const int SimpleSpinnerDropDownItem = 0x01090009;
         }
     }
 }
@@ -176,7 +175,6 @@ namespace Android.Locations
     public class LocationManager : Java.Lang.Object
     {
         public const string GpsProvider = "gps";
-        public const string NetworkProvider = "network";
 
         internal LocationManager() { }
 

@@ -89,7 +89,6 @@ namespace Android.Widget
         Toast(string text) { this.text = text; }
 
         public static Toast MakeText(Context context, string text, ToastLength duration) => new Toast(text);
-        public static Toast MakeText(Context context, int resId, ToastLength duration) => new Toast(context.GetString(resId));
         public void Show() => Device.Toast(text);
     }
 
@@ -144,8 +143,6 @@ namespace Android.Widget
         public override Java.Lang.Object GetItem(int position) => new Java.Lang.Object(Item(position));
         public override long GetItemId(int position) => position;
         public override View GetView(int position, View convertView, ViewGroup parent) => new TextView(context) { Text = Item(position)?.ToString() };
-        /// <summary>The drop-down rows look like the others here.</summary>
-        public void SetDropDownViewResource(int resource) { }
     }
 
     public class ArrayAdapter<T> : ArrayAdapter
