@@ -35,15 +35,15 @@ namespace Android.App
         internal static int WidthPx = 1080, HeightPx = 1920;
         internal static float Density = 2.625f;
         internal static double? Latitude, Longitude;
-        internal static bool LocationPermission = true, NotificationsEnabled = true;
+        internal static bool LocationPermission = true, NotificationsEnabled = true, MapsApp = true;
 
         /// <summary>
         /// A fresh device (the app's process starts anew): clears all state, uses dataFolder
         /// (created if missing) and makes the calling thread the UI thread. Phone: 411x731 dp at
-        /// density 2.625; tablet: 1280x800 dp at density 2.
+        /// density 2.625; tablet: 1280x800 dp at density 2. Without mapsApp the device has only its browser.
         /// </summary>
         public static void Reset(string dataFolder, bool tablet = false, double? latitude = null, double? longitude = null,
-            bool locationPermission = true, bool notificationsEnabled = true)
+            bool locationPermission = true, bool notificationsEnabled = true, bool mapsApp = true)
         {
             lock (gate)
             {
@@ -64,6 +64,7 @@ namespace Android.App
                 Longitude = longitude;
                 LocationPermission = locationPermission;
                 NotificationsEnabled = notificationsEnabled;
+                MapsApp = mapsApp;
                 Build.Manufacturer = "Generic";
                 Build.Model = tablet ? "Tablet" : "Phone";
                 Build.VERSION.Release = "10";
@@ -88,7 +89,7 @@ namespace Android.App
         /// <summary>Shown and not dismissed, the newest last.</summary>
         public static IReadOnlyList<AlertDialog> Dialogs { get { lock (gate) return dialogs.ToArray(); } }
         public static IReadOnlyList<string> Toasts { get { lock (gate) return toasts.ToArray(); } }
-        /// <summary>Intents given to other apps (the browser).</summary>
+        /// <summary>Intents given to other apps (the browser, the maps app).</summary>
         public static IReadOnlyList<Intent> HandedOn { get { lock (gate) return handedOn.ToArray(); } }
         public static IReadOnlyList<string> RequestedPermissions { get { lock (gate) return requested.ToArray(); } }
         public static bool KeyboardShown { get { lock (gate) return keyboard; } }
@@ -161,7 +162,8 @@ namespace Android.App
         /// <summary>
         /// An explicit intent starts its activity on top (OnCreate, OnResume; the one below is paused,
         /// and removed when it was started with NoHistory). ACTION_VIEW of http(s) without a package
-        /// goes to the browser; anything else has no app here.
+        /// goes to the browser, of google.navigation with the maps package or none to the maps app;
+        /// anything else has no app here.
         /// </summary>
         internal static void StartActivity(Intent intent)
         {
@@ -169,7 +171,9 @@ namespace Android.App
             if (type == null)
             {
                 string scheme = intent.Data?.Scheme?.ToLowerInvariant();
-                if (intent.Action != Intent.ActionView || intent.Package != null || (scheme != "http" && scheme != "https"))
+                bool browser = intent.Package == null && (scheme == "http" || scheme == "https");
+                bool maps = MapsApp && (intent.Package == null || intent.Package == "com.google.android.apps.maps") && scheme == "google.navigation";
+                if (intent.Action != Intent.ActionView || (!browser && !maps))
                     throw new ActivityNotFoundException("No Activity found to handle " + intent);
                 lock (gate)
                     handedOn.Add(intent);

@@ -241,7 +241,23 @@ namespace Gold_Ticker.Tests
                 Assert.Equal(Resource.Raw.FlagBerlin, Zeile<RelativeLayout>(1, Resource.Id.NiederlassungenLlDistanzHeader).BackgroundResourceId);
                 Assert.Equal("Köln", Text(3, Resource.Id.NiederlassungenListItemOrt));
                 Zeile<RelativeLayout>(1, Resource.Id.rlNiedLLHeaderCombine).PerformClick();
+                Assert.Equal("google.navigation:q=Lindenallee+12+10117+Berlin&mode=d", Device.HandedOn.Last().Data.ToString());
+                Zeile<RelativeLayout>(1, Resource.Id.rlNiedLLHeaderCombine2).PerformClick();
+                Assert.Equal("google.navigation:q=Mainufer+7+60311+Frankfurt&mode=d", Device.HandedOn.Last().Data.ToString());
+                Assert.Empty(Device.Toasts);
+            }
+        }
+
+        [Fact]
+        public void Navigation_ohne_Karten_App_zeigt_Hinweis()
+        {
+            using (TestGeraet g = new TestGeraet(kartenApp: false))
+            {
+                g.Starten();
+                Klick(Resource.Id.btnNiederlassungen);
+                Zeile<RelativeLayout>(1, Resource.Id.rlNiedLLHeaderCombine).PerformClick();
                 Assert.Equal("Please install a maps application", Device.Toasts.Last());
+                Assert.Empty(Device.HandedOn);
             }
         }
 

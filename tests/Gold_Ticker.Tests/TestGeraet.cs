@@ -30,15 +30,16 @@ namespace Gold_Ticker.Tests
         public BackendServer Server;
         readonly bool tablet;
         readonly double? breite, laenge;
-        readonly bool standortRecht;
+        readonly bool standortRecht, kartenApp;
 
-        public TestGeraet(bool tablet = false, double? breite = null, double? laenge = null, bool standortRecht = true, bool offline = false)
+        public TestGeraet(bool tablet = false, double? breite = null, double? laenge = null, bool standortRecht = true, bool offline = false, bool kartenApp = true)
         {
             this.tablet = tablet;
             this.breite = breite;
             this.laenge = laenge;
             this.standortRecht = standortRecht;
-            Device.Reset(Daten, tablet, breite, laenge, standortRecht);
+            this.kartenApp = kartenApp;
+            Device.Reset(Daten, tablet, breite, laenge, standortRecht, mapsApp: kartenApp);
             if (offline)
                 Offline();
             else
@@ -64,7 +65,7 @@ namespace Gold_Ticker.Tests
         public Activity Neustart()
         {
             Device.Quit();
-            Device.Reset(Daten, tablet, breite, laenge, standortRecht);
+            Device.Reset(Daten, tablet, breite, laenge, standortRecht, mapsApp: kartenApp);
             return Starten();
         }
 
