@@ -223,8 +223,11 @@ namespace Android.App
                 dialog.Dismiss();
         }
 
+        /// <summary>A dialog needs the window of an activity, as on Android; one built on the application context throws.</summary>
         internal static void Show(AlertDialog dialog)
         {
+            if (!(dialog.context is Activity))
+                throw new Java.Lang.RuntimeException("Unable to add window -- token null is not valid; is your activity running?");
             lock (gate)
             {
                 if (dialog.IsShowing)

@@ -54,8 +54,8 @@ namespace Gold_Ticker.Droid.Resources.Model
         }
 
         /// <summary>
-        /// Builds the dialog from the application context, not an activity; the OK button dismisses
-        /// it and then runs checkPermissions.
+        /// Builds the dialog on the activity, whose window shows it; the OK button dismisses it and
+        /// then runs checkPermissions.
         /// </summary>
         internal AlertDialog RechtDialog()
         {
@@ -64,7 +64,7 @@ namespace Gold_Ticker.Droid.Resources.Model
             DBpreisAlarm.Focusable = true;
             DBpreisAlarm.Text = "Bitte vergeben Sie die Berechtigungen. Ohne diese Berechtigungen funktionniert die App nicht.";
 
-            var builder = new AlertDialog.Builder(Android.App.Application.Context);
+            var builder = new AlertDialog.Builder(activity);
             builder.SetIconAttribute(Android.Resource.Attribute.AlertDialogIcon);
             builder.SetTitle(Resource.String.Neu_Dialog);
             builder.SetView(messageBodyView);
