@@ -60,7 +60,7 @@ namespace Gold_Ticker.Class
             if (NiederlassungeDe != null)
             {
 
-                for (int i = 0; i < NiederlassungeDe.Count - 1; i++)
+                for (int i = 0; i < NiederlassungeDe.Count; i++)
                 {
                     if (NiederlassungeDe[i].Ort == ort)
                     {
@@ -74,7 +74,7 @@ namespace Gold_Ticker.Class
                 // Once loaded, the list is never refreshed, even if it came back empty. To reload
                 // it, set NiederlassungeDe back to null.
                 NiederlassungeDe = GetNiederlassungDeAsList();
-                for (int i = 0; i < NiederlassungeDe.Count - 1; i++)
+                for (int i = 0; i < NiederlassungeDe.Count; i++)
                 {
                     if (NiederlassungeDe[i].Ort == ort)
                     {
@@ -97,7 +97,7 @@ namespace Gold_Ticker.Class
             if (NiederlassungeUk != null)
             {
 
-                for (int i = 0; i < NiederlassungeUk.Count - 1; i++)
+                for (int i = 0; i < NiederlassungeUk.Count; i++)
                 {
                     if (NiederlassungeUk[i].Ort == ort)
                     {
@@ -109,7 +109,7 @@ namespace Gold_Ticker.Class
             else
             {
                 NiederlassungeUk = GetNiederlassungUkAsList();
-                for (int i = 0; i < NiederlassungeUk.Count - 1; i++)
+                for (int i = 0; i < NiederlassungeUk.Count; i++)
                 {
                     if (NiederlassungeUk[i].Ort == ort)
                     {
@@ -131,7 +131,7 @@ namespace Gold_Ticker.Class
             if (NiederlassungeSuisse != null)
             {
 
-                for (int i = 0; i < NiederlassungeSuisse.Count - 1; i++)
+                for (int i = 0; i < NiederlassungeSuisse.Count; i++)
                 {
                     if (NiederlassungeSuisse[i].Ort == ort)
                     {
@@ -143,7 +143,7 @@ namespace Gold_Ticker.Class
             else
             {
                 NiederlassungeSuisse = GetNiederlassungSuisseAsList();
-                for (int i = 0; i < NiederlassungeSuisse.Count - 1; i++)
+                for (int i = 0; i < NiederlassungeSuisse.Count; i++)
                 {
                     if (NiederlassungeSuisse[i].Ort == ort)
                     {
@@ -165,7 +165,7 @@ namespace Gold_Ticker.Class
             if (NiederlassungeEs != null)
             {
 
-                for (int i = 0; i < NiederlassungeEs.Count - 1; i++)
+                for (int i = 0; i < NiederlassungeEs.Count; i++)
                 {
                     if (NiederlassungeEs[i].Ort == ort)
                     {
@@ -177,7 +177,7 @@ namespace Gold_Ticker.Class
             else
             {
                 NiederlassungeEs = GetNiederlassungEsAsList();
-                for (int i = 0; i < NiederlassungeEs.Count - 1; i++)
+                for (int i = 0; i < NiederlassungeEs.Count; i++)
                 {
                     if (NiederlassungeEs[i].Ort == ort)
                     {
@@ -199,7 +199,7 @@ namespace Gold_Ticker.Class
             if (NiederlassungeSi != null)
             {
 
-                for (int i = 0; i < NiederlassungeSi.Count - 1; i++)
+                for (int i = 0; i < NiederlassungeSi.Count; i++)
                 {
                     if (NiederlassungeSi[i].Ort == ort)
                     {
@@ -211,7 +211,7 @@ namespace Gold_Ticker.Class
             else
             {
                 NiederlassungeSi = GetNiederlassungSiAsList();
-                for (int i = 0; i < NiederlassungeSi.Count - 1; i++)
+                for (int i = 0; i < NiederlassungeSi.Count; i++)
                 {
                     if (NiederlassungeSi[i].Ort == ort)
                     {
@@ -494,7 +494,10 @@ namespace Gold_Ticker.Class
                 fahrziele += "|"; //pipe ist das Formatierungszeichen für mehrere Fahrziele in der url
             }
 
-            fahrziele = fahrziele.Remove(fahrziele.Length - 1); //hier wird der letzte Pipe abgeschnitten
+            if (fahrziele.Length > 0)
+            {
+                fahrziele = fahrziele.Remove(fahrziele.Length - 1); //hier wird der letzte Pipe abgeschnitten
+            }
             url = url + fahrziele + languageAndModeString + apiKeyString;
 
 
@@ -514,7 +517,7 @@ namespace Gold_Ticker.Class
             string startUrlString = "https://maps.googleapis.com/maps/api/distancematrix/xml?units=metric&origins=";
             url = startUrlString + startLatitude + "," + startLongitude + "&destinations=";
             string fahrziele = "";
-            for (int i = 0; i < NiederlassungList.Count - 1; i++)
+            for (int i = 0; i < NiederlassungList.Count; i++)
             {
                 string[] res = NiederlassungList[i].Strasse.Split(' ');
 
@@ -527,7 +530,10 @@ namespace Gold_Ticker.Class
                 fahrziele += "|"; //pipe ist das Formatierungszeichen für mehrere Fahrziele in der url
             }
 
-            fahrziele = fahrziele.Remove(fahrziele.Length - 1); //hier wird der letzte Pipe abgeschnitten
+            if (fahrziele.Length > 0)
+            {
+                fahrziele = fahrziele.Remove(fahrziele.Length - 1); //hier wird der letzte Pipe abgeschnitten
+            }
             url = url + fahrziele + languageAndModeString + apiKeyString;
 
 
@@ -545,7 +551,7 @@ namespace Gold_Ticker.Class
             string startUrlString = "https://maps.googleapis.com/maps/api/distancematrix/xml?units=metric&origins=";
             url = startUrlString + startLatitude + "," + startLongitude + "&destinations=";
             string fahrziele = "";
-            for (int i = 0; i < NiederlassungList.Count - 1; i++)
+            for (int i = 0; i < NiederlassungList.Count; i++)
             {
                 string[] res = NiederlassungList[i].Strasse.Split(' ');
 
@@ -558,7 +564,10 @@ namespace Gold_Ticker.Class
                 fahrziele += "|"; //pipe ist das Formatierungszeichen für mehrere Fahrziele in der url
             }
 
-            fahrziele = fahrziele.Remove(fahrziele.Length - 1); //hier wird der letzte Pipe abgeschnitten
+            if (fahrziele.Length > 0)
+            {
+                fahrziele = fahrziele.Remove(fahrziele.Length - 1); //hier wird der letzte Pipe abgeschnitten
+            }
             url = url + fahrziele + languageAndModeString + apiKeyString;
 
 
@@ -576,7 +585,7 @@ namespace Gold_Ticker.Class
             string startUrlString = "https://maps.googleapis.com/maps/api/distancematrix/xml?units=metric&origins=";
             url = startUrlString + startLatitude + "," + startLongitude + "&destinations=";
             string fahrziele = "";
-            for (int i = 0; i < NiederlassungList.Count - 1; i++)
+            for (int i = 0; i < NiederlassungList.Count; i++)
             {
                 string[] res = NiederlassungList[i].Strasse.Split(' ');
 
@@ -589,7 +598,10 @@ namespace Gold_Ticker.Class
                 fahrziele += "|"; //pipe ist das Formatierungszeichen für mehrere Fahrziele in der url
             }
 
-            fahrziele = fahrziele.Remove(fahrziele.Length - 1); //hier wird der letzte Pipe abgeschnitten
+            if (fahrziele.Length > 0)
+            {
+                fahrziele = fahrziele.Remove(fahrziele.Length - 1); //hier wird der letzte Pipe abgeschnitten
+            }
             url = url + fahrziele + languageAndModeString + apiKeyString;
 
 
@@ -607,7 +619,7 @@ namespace Gold_Ticker.Class
             string startUrlString = "https://maps.googleapis.com/maps/api/distancematrix/xml?units=metric&origins=";
             url = startUrlString + startLatitude + "," + startLongitude + "&destinations=";
             string fahrziele = "";
-            for (int i = 0; i < NiederlassungList.Count - 1; i++)
+            for (int i = 0; i < NiederlassungList.Count; i++)
             {
                 string[] res = NiederlassungList[i].Strasse.Split(' ');
 
@@ -620,7 +632,10 @@ namespace Gold_Ticker.Class
                 fahrziele += "|"; //pipe ist das Formatierungszeichen für mehrere Fahrziele in der url
             }
 
-            fahrziele = fahrziele.Remove(fahrziele.Length - 1); //hier wird der letzte Pipe abgeschnitten
+            if (fahrziele.Length > 0)
+            {
+                fahrziele = fahrziele.Remove(fahrziele.Length - 1); //hier wird der letzte Pipe abgeschnitten
+            }
             url = url + fahrziele + languageAndModeString + apiKeyString;
 
 

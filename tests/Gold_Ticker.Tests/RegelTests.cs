@@ -127,6 +127,28 @@ namespace Gold_Ticker.Tests
         }
 
         [Fact]
+        public void Distanzrechner_mit_der_letzten_Niederlassung()
+        {
+            using (TestGeraet g = new TestGeraet())
+            {
+                Distanzrechner.NiederlassungUrlDe = Distanzrechner.NiederlassungUrlUk = Distanzrechner.NiederlassungUrlSuisse =
+                    Distanzrechner.NiederlassungUrlEs = Distanzrechner.NiederlassungUrlSi = g.Server.BaseUrl + "/Niederlassung.xml";
+                Func<string, Niederlassung>[] suchen = { Distanzrechner.GetNiederlassungAusDe, Distanzrechner.GetNiederlassungAusUK,
+                    Distanzrechner.GetNiederlassungAusSuisse, Distanzrechner.GetNiederlassungAusEs, Distanzrechner.GetNiederlassungAusSi };
+                foreach (Func<string, Niederlassung> suche in suchen)
+                {
+                    Niederlassung koeln = suche("Köln");
+                    Assert.Equal("Domgasse 18", koeln.Strasse);
+                    Assert.Same(koeln, suche("Köln"));
+                }
+                Func<string, string, string>[] urls = { Distanzrechner.GetStandortDistanzUkUrl, Distanzrechner.GetStandortDistanzSuisseUrl,
+                    Distanzrechner.GetStandortDistanzEsUrl, Distanzrechner.GetStandortDistanzSiUrl };
+                foreach (Func<string, string, string> url in urls)
+                    Assert.Contains("|Köln+Domgasse+18+50667&mode=", url("51.52", "13.405"));
+            }
+        }
+
+        [Fact]
         public void Oeffnungszeiten_in_zwei_Zeilen()
         {
             NiederlassungenDetailStringBefueller.Befuelle("Mo. - Fr. 9:00 - 18:00 Uhr\nSa. 10:00 - 14:00 Uhr");
