@@ -74,13 +74,13 @@ namespace Gold_Ticker.Class
             if (gattung != "Dummy")
             {
                 Alarmwert = Convert.ToDouble(alarmwert, NumberFormat); ;
-                AlarmVglOperator = alarmVglOperator;
                 AlarmStatus = alarmStatus;
                 UpdateFromProdukt(Produkt.getProduktByGattung(gattung, stueckelung));
-                // An empty stored status means no alarm, so the button text stays empty and the
-                // stored operator is kept as loaded.
+                // An empty stored status means no alarm, so the button text stays empty.
                 if (alarmStatus != "")
                     SetButtonText();
+                // SetButtonText chooses the direction from today's price; the stored one stays.
+                AlarmVglOperator = alarmVglOperator;
             }
         }
 
@@ -109,9 +109,10 @@ namespace Gold_Ticker.Class
             {
                 Alarmwert = Convert.ToDouble(alarmwert.Replace(".", ","), NumberFormat);
                 // Targets above 99999 are refused; AlarmStatus was already cleared above, so a
-                // refused or unparsable input leaves no open alarm.
+                // refused or unparsable input leaves no open alarm and no target to upload.
                 if (Alarmwert > 99999.00)
                 {
+                    Alarmwert = 0;
                     this.AlarmButtonText = "";
                     return false;
                 }
@@ -119,6 +120,7 @@ namespace Gold_Ticker.Class
             }
             catch (Exception)
             {
+                Alarmwert = 0;
                 this.AlarmButtonText = "";
                 return false;
             }
@@ -155,23 +157,23 @@ namespace Gold_Ticker.Class
         }
 
         /// <summary>
-        /// Unlike SetPriceAlert, this parses with the device's current culture rather than
-        /// NumberFormat, so the comma inserted below is only read as a decimal separator where the
-        /// culture uses a comma. Input without a dot gets ",00" appended, so "2000" becomes
-        /// "2000,00".
+        /// Like SetPriceAlert, this parses with NumberFormat, so the comma inserted below is read as
+        /// the decimal separator whatever the device's culture. Input without a dot or comma gets
+        /// ",00" appended, so "2000" becomes "2000,00".
         /// </summary>
         public bool SetPriceAlert2(string alarmwert)
         {
             AlarmStatus = "";
             try
             {
-                if (alarmwert.Contains("."))
+                if (alarmwert.Contains(".") || alarmwert.Contains(","))
                 {
                     alarmwert = alarmwert.Replace(".", ",");
-                    Alarmwert = Convert.ToDouble(alarmwert);
+                    Alarmwert = Convert.ToDouble(alarmwert, NumberFormat);
 
                     if (Alarmwert > 99999.00)
                     {
+                        Alarmwert = 0;
                         this.AlarmButtonText = "";
                         return false;
                     }
@@ -179,9 +181,10 @@ namespace Gold_Ticker.Class
                 else
                 {
                     alarmwert = alarmwert + ",00";
-                    Alarmwert = Convert.ToDouble(alarmwert);
+                    Alarmwert = Convert.ToDouble(alarmwert, NumberFormat);
                     if (Alarmwert > 99999.00)
                     {
+                        Alarmwert = 0;
                         this.AlarmButtonText = "";
                         return false;
                     }
@@ -191,6 +194,7 @@ namespace Gold_Ticker.Class
             }
             catch (Exception)
             {
+                Alarmwert = 0;
                 this.AlarmButtonText = "";
                 return false;
             }
@@ -359,16 +363,22 @@ namespace Gold_Ticker.Class
             // load the data
             try
             {
-                // A Table missing any of the five child elements throws and stops the loop, so
-                // favourites after a bad entry are dropped, while the ones already read are kept.
+                // A Table missing any of the five child elements, or whose product no longer
+                // exists, throws and is skipped; the favourites after it are still read.
                 for (int i = 0; i < xmldoc.DocumentElement.ChildNodes.Count; i++)
                 {
-                    Favorit fav = new Favorit(xmldoc.DocumentElement.ChildNodes[i].SelectSingleNode("Gattung").InnerText,
-                                              xmldoc.DocumentElement.ChildNodes[i].SelectSingleNode("Stueckelung").InnerText,
-                                              xmldoc.DocumentElement.ChildNodes[i].SelectSingleNode("Alarmwert").InnerText,
-                                              xmldoc.DocumentElement.ChildNodes[i].SelectSingleNode("AlarmVglOperator").InnerText,
-                                              xmldoc.DocumentElement.ChildNodes[i].SelectSingleNode("AlarmStatus").InnerText);
-                    list.Add(fav);
+                    try
+                    {
+                        Favorit fav = new Favorit(xmldoc.DocumentElement.ChildNodes[i].SelectSingleNode("Gattung").InnerText,
+                                                  xmldoc.DocumentElement.ChildNodes[i].SelectSingleNode("Stueckelung").InnerText,
+                                                  xmldoc.DocumentElement.ChildNodes[i].SelectSingleNode("Alarmwert").InnerText,
+                                                  xmldoc.DocumentElement.ChildNodes[i].SelectSingleNode("AlarmVglOperator").InnerText,
+                                                  xmldoc.DocumentElement.ChildNodes[i].SelectSingleNode("AlarmStatus").InnerText);
+                        list.Add(fav);
+                    }
+                    catch (Exception)
+                    {
+                    }
                 }
             }
             catch (Exception)
@@ -429,7 +439,7 @@ namespace Gold_Ticker.Class
                     XmlElement e99 = xmldoc.CreateElement(string.Empty, "LastChange", string.Empty);
                     // LastChange is written for information only; LoadFromLokalDevice never reads
                     // it.
-                    e99.AppendChild(xmldoc.CreateTextNode(DateTime.Now.ToString("dd MMM HH: mm:ss")));
+                    e99.AppendChild(xmldoc.CreateTextNode(DateTime.Now.ToString("dd MMM HH:mm:ss")));
                     table.AppendChild(e99);
                 }
                 catch (Exception)

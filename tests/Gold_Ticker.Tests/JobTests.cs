@@ -160,6 +160,14 @@ namespace Gold_Ticker.Tests
                 Zeile<ImageView>(0, Resource.Id.favorit).PerformClick();
                 Assert.Empty(Liste.Rows);
                 Assert.Equal(1, Device.Current.Intent.GetIntExtra("LadeFav", 0));
+
+                Klick(Resource.Id.btnPreise);
+                Zeile<ImageView>(1, Resource.Id.preiseLl_ImageFavorit).PerformClick();
+                Zeile<ImageView>(3, Resource.Id.preiseLl_ImageFavorit).PerformClick();
+                File.WriteAllText(g.ServerDatei("Produkte.xml"), File.ReadAllText(g.ServerDatei("Produkte.xml")).Replace("<Gattung>1001</Gattung>", "<Gattung>1009</Gattung>"));
+                g.Neustart();
+                Klick(Resource.Id.btnFavoriten);
+                Assert.Equal("Goldbarren 1 Unze", Text(0, Resource.Id.listview_itemName));
             }
         }
 

@@ -50,6 +50,8 @@ namespace Gold_Ticker.Tests
             Assert.True(f.SetPriceAlert2("1500.5"));
             Assert.Equal("lt", f.AlarmVglOperator);
             Assert.Equal(1500.5, f.Alarmwert);
+            Assert.True(f.SetPriceAlert2("1500,5"));
+            Assert.Equal(1500.5, f.Alarmwert);
             Assert.True(f.SetPriceAlert("99999"));
             Assert.False(f.SetPriceAlert("99999.5"));
             Assert.Equal("", f.AlarmStatus);
@@ -71,6 +73,7 @@ namespace Gold_Ticker.Tests
             Assert.Equal("Mein Preisziel: 1.234,50 EUR", geladen.AlarmButtonText);
             Assert.Equal("Goldbarren 1 Unze", geladen.Name);
             Assert.Equal("", new Favorit("1003", "31", "0,00", "", "").AlarmButtonText);
+            Assert.Equal("lt", new Favorit("1003", "31", "2.000,00", "lt", "open").AlarmVglOperator);
 
             List<Favorit> liste = new List<Favorit> { geladen };
             Assert.Same(geladen, Favorit.getFavoritByID(liste, "1003/031"));
