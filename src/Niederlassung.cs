@@ -113,7 +113,7 @@ namespace Gold_Ticker
         /// 1, so list[0] is never placed in a row. Items 1 and 2, 3 and 4 and so on share a row.
         /// With an even count the last item is left over and gets a "Dummy" partner. For example, 5
         /// items give the header plus (1,2) and (3,4); 4 items give the header plus (1,2) and
-        /// (3,Dummy).
+        /// (3,Dummy). An empty list gives the header pair alone.
         /// </summary>
         internal static List<Niederlassung[]> GetNiederlassungenAsList4TabletView(List<Niederlassung> list)
         {
@@ -125,7 +125,7 @@ namespace Gold_Ticker
                 Niederlassung[] item = { list[i], list[i + 1] };
                 result.Add(item);
             }
-            if (list.Count % 2 == 0)
+            if (list.Count > 0 && list.Count % 2 == 0)
             {
                 Niederlassung[] item = { list[list.Count - 1], new Niederlassung("Dummy", "", "", "", "", "", "", "", "", "") };
                 result.Add(item);

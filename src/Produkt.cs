@@ -62,13 +62,15 @@ namespace Gold_Ticker
             if (ReadXML.readXMLFromInternet(DownloadUrl))
             {
                 Mode = "Server";
-                return ParseXMLData(ReadXML._xmldoc, system);
+                List<Produkt> list = ParseXMLData(ReadXML._xmldoc, system);
+                if (list.Count > 0)
+                {
+                    return list;
+                }
             }
-            else
-            {
-                Mode = "Local";
-                return LoadFromLokalDevice(system);
-            }
+            // No answer, or no product in it: the copy last saved on the device.
+            Mode = "Local";
+            return LoadFromLokalDevice(system);
         }
         /// <summary>
         /// The match is a case-insensitive substring test, so a short filter can match several
@@ -177,8 +179,13 @@ namespace Gold_Ticker
                 }
             }
 
+            // Without a parsed entry there is no timestamp and nothing to save.
+            if (ProduktList.Count == 0)
+            {
+                return ProduktList;
+            }
 
-            // The timestamp comes from the first parsed entry, so at least one entry must parse.
+            // The timestamp comes from the first parsed entry.
             // The " Uhr" suffix is removed first to fit the "dd.MM.yyyy HH:mm" format. The null
             // provider applies current-culture rules.
             DateTime dt = DateTime.ParseExact(ProduktList[0].SEASTIME.Replace(" Uhr",""), "dd.MM.yyyy HH:mm", null);

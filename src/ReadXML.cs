@@ -155,7 +155,7 @@ namespace Gold_Ticker
         }
         /// <summary>
         /// The document is reused rather than recreated. No "ts" value is appended, so the URL is
-        /// requested as given.
+        /// requested as given. A failed request leaves distanzXML null, not the previous answer.
         /// </summary>
         internal static void readDistanzFromInternet(String uri)
         {
@@ -181,7 +181,7 @@ namespace Gold_Ticker
             }
             catch (Exception ex)
             {
-                
+                distanzXML = null;
             }
         }
         /// <summary>

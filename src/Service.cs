@@ -50,7 +50,8 @@ namespace Gold_Ticker
         }
         /// <summary>
         /// Same layout as the branch list. The header pair comes first and pairing starts at index
-        /// 1, so list[0] is not shown. An even count pads the last row with "Dummy".
+        /// 1, so list[0] is not shown. An even count pads the last row with "Dummy"; an empty list
+        /// gives the header pair alone.
         /// </summary>
         internal static List<Service[]> GetServicesAsList4TabletView(List<Service> list)
         {
@@ -65,7 +66,7 @@ namespace Gold_Ticker
                 Service[] item = { list[i], list[i + 1] };
                 result.Add(item);
             }
-            if (list.Count % 2 == 0)
+            if (list.Count > 0 && list.Count % 2 == 0)
             {
                 Service[] item = { list[list.Count - 1], new Service("Dummy", "", "", "") };
                 result.Add(item);

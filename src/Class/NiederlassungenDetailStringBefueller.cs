@@ -26,7 +26,8 @@ namespace Gold_Ticker.Class
             int uhrindex = oeffnungszeiten.IndexOf("Uhr");
             UhrzeitEins = oeffnungszeiten.Substring(0, (uhrindex + 3));
 
-            oeffnungszeiten = oeffnungszeiten.Substring(uhrindex + 4);
+            // Text that ends with the first "Uhr" has no second line; both parts stay empty.
+            oeffnungszeiten = oeffnungszeiten.Substring(System.Math.Min(uhrindex + 4, oeffnungszeiten.Length));
 
             int indexSecondNumber = Regex.Match(oeffnungszeiten, @"\d+").Index;
 

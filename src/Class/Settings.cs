@@ -63,10 +63,11 @@ namespace Gold_Ticker.Class
 
         /// <summary>
         /// xmldoc is never null after construction, because loadData always ends with a loaded or
-        /// default document.
+        /// default document. The Library folder is created when it does not exist yet.
         /// </summary>
         public void saveData()
         {
+            Directory.CreateDirectory(pathLibrary);
             xmldoc.Save(settingsFile);
         }
 
@@ -99,7 +100,7 @@ namespace Gold_Ticker.Class
             e1.AppendChild(e4);
 
             XmlElement e99 = xmldoc.CreateElement(string.Empty, "LastChange", string.Empty);
-            e99.AppendChild(xmldoc.CreateTextNode(DateTime.Now.ToString("dd MMM HH: mm:ss")));
+            e99.AppendChild(xmldoc.CreateTextNode(DateTime.Now.ToString("dd MMM HH:mm:ss")));
             e1.AppendChild(e99);
         }
 

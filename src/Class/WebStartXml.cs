@@ -50,14 +50,14 @@ namespace Gold_Ticker.Class
         }
         /// <summary>
         /// Exceptions are not caught here; a failed write propagates to the caller and the stream
-        /// stays open.
+        /// is closed.
         /// </summary>
         internal static void CreateWebStartXML(WebStartXml webstartxml, string dateipfad)
         {
             XmlSerializer mySerializer = new XmlSerializer(typeof(WebStartXml));
             // FileMode.Create truncates an existing file, so a previous save is replaced, not
             // appended to.
-            FileStream myWriter = new FileStream(dateipfad, FileMode.Create);
+            using FileStream myWriter = new FileStream(dateipfad, FileMode.Create);
             mySerializer.Serialize(myWriter, webstartxml);
             myWriter.Dispose();
             webstartxml = null;
@@ -71,7 +71,7 @@ namespace Gold_Ticker.Class
             WebStartXml webstartxml = null;
             try
             {
-                FileStream myFileStream = new FileStream(dateiname, FileMode.Open, FileAccess.Read);
+                using FileStream myFileStream = new FileStream(dateiname, FileMode.Open, FileAccess.Read);
                 webstartxml = (WebStartXml)mySerializer.Deserialize(myFileStream);
                 myFileStream.Close();
             }

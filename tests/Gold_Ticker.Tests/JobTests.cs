@@ -285,6 +285,11 @@ namespace Gold_Ticker.Tests
                 Assert.Equal("9:00 - 18:00 Uhr", detail.FindViewById<TextView>(Resource.Id.tvDetailUhrzeitEins).Text);
                 Assert.Equal("Sa. ", detail.FindViewById<TextView>(Resource.Id.tvDetailTagZwei).Text);
                 Assert.Equal("10:00 - 14:00 Uhr", detail.FindViewById<TextView>(Resource.Id.tvDetailUhrzeitZwei).Text);
+
+                Device.Back();
+                Zeile<RelativeLayout>(3, Resource.Id.NiederlassungenLlDistanzHeader).PerformClick();
+                Assert.Equal("10:00 - 18:00 Uhr", Device.Current.FindViewById<TextView>(Resource.Id.tvDetailUhrzeitEins).Text);
+                Assert.Equal("", Device.Current.FindViewById<TextView>(Resource.Id.tvDetailTagZwei).Text);
             }
         }
 
@@ -354,6 +359,9 @@ namespace Gold_Ticker.Tests
                     Klick(knopf);
                     Device.Back();
                 }
+                File.WriteAllText(g.ServerDatei("Produkte.xml"), "<NewDataSet/>");
+                g.Neustart();
+                Assert.Equal(7, Liste.Rows.Count);
                 g.Offline();
                 g.Neustart();
                 Assert.Equal("", Text(0, Resource.Id.tvPreisHeaderKauf));

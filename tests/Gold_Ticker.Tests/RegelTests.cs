@@ -105,6 +105,8 @@ namespace Gold_Ticker.Tests
             Assert.Equal(new[] { "LISTHEADER", "LISTHEADER", "N1", "N2" }, Niederlassung.GetNiederlassungenAsList4TabletView(orte).SelectMany(p => p).Select(p => p.Name));
             orte.Add(new Niederlassung("N3", "", "", "", "", "", "", "", "", ""));
             Assert.Equal("Dummy", Niederlassung.GetNiederlassungenAsList4TabletView(orte)[2][1].Name);
+            Assert.Single(Niederlassung.GetNiederlassungenAsList4TabletView(new List<Niederlassung>()));
+            Assert.Single(Service.GetServicesAsList4TabletView(new List<Service>()));
         }
 
         [Fact]
@@ -255,6 +257,7 @@ namespace Gold_Ticker.Tests
         {
             ImHeimordner(ordner =>
             {
+                Directory.Delete(Path.Combine(ordner, "Library"));
                 Settings neu = new Settings();
                 Assert.Equal("", neu.startScreen);
                 Assert.False(File.Exists(neu.settingsFile));
