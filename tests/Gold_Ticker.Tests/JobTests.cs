@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using Android.App;
@@ -34,6 +35,22 @@ namespace Gold_Ticker.Tests
         }
 
         /// <summary>
+        /// Runs the step on a device whose culture writes decimals with a dot.
+        /// </summary>
+        static void Englisch(Action schritt)
+        {
+            CultureInfo.CurrentCulture = new CultureInfo("en-US");
+            try
+            {
+                schritt();
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            }
+        }
+
+        /// <summary>
         /// The gold ounce as the only favourite, with an alarm of 2000 set on the favourites screen.
         /// </summary>
         static void AlarmAufUnze()
@@ -54,6 +71,8 @@ namespace Gold_Ticker.Tests
                 Assert.Equal("1872,15 €", Text(0, Resource.Id.tvPreisHeaderVerkauf));
                 Assert.Equal(new[] { "Goldbarren 1 g", "Goldbarren 10 g", "Goldbarren 1 Unze", "Goldbarren 100 g", "Goldmünze Adler 1 Unze", "Goldmünze Krone 8 g" }, Namen(Resource.Id.tvListitemName));
                 Assert.Equal("1.834,50 €", Text(3, Resource.Id.tvListitemPreis));
+                Button preise = Device.Current.FindViewById<Button>(Resource.Id.btnPreise);
+                Assert.Equal(new[] { 82, 54 }, new[] { preise.MinWidth, preise.MinHeight });
                 Assert.Equal("Die Tordevia Preisliste wurde das letzte mal am\n14. Dezember 2026 um 09:30 Uhr aktualisiert.", Device.Current.FindViewById<TextView>(Resource.Id.tvLetztesUpdate).Text);
 
                 Spinner spinner = Device.Current.FindViewById<Spinner>(Resource.Id.spinnerMetall);
@@ -180,6 +199,9 @@ namespace Gold_Ticker.Tests
                 AlarmAufUnze();
                 Assert.Equal("Mein Preisziel: 2.000,00 EUR", Text(0, Resource.Id.listview_itemImage));
                 Warten(() => g.Server.Alarms.Any(a => a.Produkt == "1003/31" && a.Operator == "gt" && a.Ziel == 2000));
+                File.WriteAllText(g.ServerDatei("LondonSpot.txt"), "2100;1900;24;22;1013;932;1022;940");
+                Klick(Resource.Id.btnPreise);
+                Assert.Equal("2100 $", Text(0, Resource.Id.tvPreisHeaderKauf));
                 g.Neustart();
                 Klick(Resource.Id.btnFavoriten);
                 Assert.Equal("Mein Preisziel: 2.000,00 EUR", Text(0, Resource.Id.listview_itemImage));
@@ -199,6 +221,13 @@ namespace Gold_Ticker.Tests
                 Eingeben("", enter: false);
                 Assert.Equal("Preisalarm einrichten", Text(0, Resource.Id.listview_itemImage));
                 Assert.Equal(0, PreiseActivity.favoritenListe[0].Alarmwert);
+
+                Zeile<EditText>(0, Resource.Id.listview_itemImage).PerformClick();
+                Eingeben(".", enter: false);
+                Assert.Equal("Preisalarm einrichten", Text(0, Resource.Id.listview_itemImage));
+                Zeile<EditText>(0, Resource.Id.listview_itemImage).PerformClick();
+                Englisch(() => Eingeben("10000.5", enter: false));
+                Assert.Equal("Mein Preisziel: 10.000,50 EUR", Text(0, Resource.Id.listview_itemImage));
             }
             using (TestGeraet g = new TestGeraet(tablet: true))
             {
@@ -207,10 +236,19 @@ namespace Gold_Ticker.Tests
                 Zeile<ImageView>(2, Resource.Id.item_GoldbarrenTabletFavorit).PerformClick();
                 Klick(Resource.Id.btnFavoriten);
                 Zeile<EditText>(0, Resource.Id.editTextPreisAlarm2).PerformClick();
+                Eingeben(".", enter: false);
+                Assert.Equal("Preisalarm einrichten", Text(0, Resource.Id.editTextPreisAlarm2));
+                Zeile<EditText>(0, Resource.Id.editTextPreisAlarm2).PerformClick();
                 Eingeben("1500", enter: true);
                 Assert.Equal("Mein Preisziel: 1.500,00 EUR", Text(0, Resource.Id.editTextPreisAlarm2));
                 Assert.Empty(Device.Dialogs);
                 Warten(() => g.Server.Alarms.Any(a => a.Produkt == "1003/31" && a.Operator == "lt" && a.Ziel == 1500));
+                Zeile<EditText>(0, Resource.Id.editTextPreisAlarm).PerformClick();
+                Englisch(() => Eingeben("10000.5", enter: false));
+                Assert.Equal("Mein Preisziel: 10.000,50 EUR", Text(0, Resource.Id.editTextPreisAlarm));
+                File.WriteAllText(g.ServerDatei("LondonSpot.txt"), "2100;1900;24;22;1013;932;1022;940");
+                Klick(Resource.Id.btnPreise);
+                Assert.Equal("2100 $", Text(0, Resource.Id.item_PreiseDetailansichtBigNunberText));
             }
         }
 

@@ -39,7 +39,7 @@ namespace Gold_Ticker.Droid.Resources.Model
 
         public void test(Activity context)
         {
-            var output = context.ApplicationContext.OpenFileOutput("lol", FileCreationMode.Private);
+            using var output = context.ApplicationContext.OpenFileOutput("lol", FileCreationMode.Private);
 
         }
 
@@ -49,7 +49,7 @@ namespace Gold_Ticker.Droid.Resources.Model
 
             var f = new Java.IO.File("test.xml");
 
-            var stream = test.OpenFileOutput("test.xml", FileCreationMode.Private);
+            using var stream = test.OpenFileOutput("test.xml", FileCreationMode.Private);
 
             var rootPath = global::Android.OS.Environment.ExternalStorageDirectory;
             var rootPath2 = global::Android.OS.Environment.RootDirectory;
@@ -315,7 +315,7 @@ namespace Gold_Ticker.Droid.Resources.Model
 
                     XmlElement m_node = xmlDoc.CreateElement(string.Empty, "LastChange", string.Empty);
                     // LastChange is written for each row but never read by LoadFromLokalDevice.
-                    XmlText m_ndatext6 = xmlDoc.CreateTextNode(DateTime.Now.ToString("dd MMM HH: mm:ss"));
+                    XmlText m_ndatext6 = xmlDoc.CreateTextNode(DateTime.Now.ToString("dd MMM HH:mm:ss"));
                     m_node.AppendChild(m_ndatext6);
                     subRoot.AppendChild(m_node);
                   
@@ -377,11 +377,17 @@ namespace Gold_Ticker.Droid.Resources.Model
 
             // Only the first product's SEASTIME decides the notice; the text must look like
             // "05.03.2024 14:30 Uhr" once " Uhr" is removed. With no products, or with another
-            // format, this line throws out of the method.
-            var lastUpdate = DateTime.ParseExact(items[0].SEASTIME.Replace(" Uhr",""), "dd.MM.yyyy HH:mm", null);
-            // The date is written with the current culture, so the month name follows the phone's
-            // language.
-            Produkt.LastUpdateText = $"Die Tordevia Preisliste wurde das letzte mal am\n{lastUpdate.ToString("d. MMMM yyyy")} um {lastUpdate.ToString("HH:mm")} Uhr aktualisiert.";
+            // format, the notice keeps its old text and the list is still returned.
+            try
+            {
+                var lastUpdate = DateTime.ParseExact(items[0].SEASTIME.Replace(" Uhr",""), "dd.MM.yyyy HH:mm", null);
+                // The date is written with the current culture, so the month name follows the
+                // phone's language.
+                Produkt.LastUpdateText = $"Die Tordevia Preisliste wurde das letzte mal am\n{lastUpdate.ToString("d. MMMM yyyy")} um {lastUpdate.ToString("HH:mm")} Uhr aktualisiert.";
+            }
+            catch (Exception)
+            {
+            }
 
             return items;
         }

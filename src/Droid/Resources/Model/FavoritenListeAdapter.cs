@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using Android.Content;
 using Android.Net;
 using Android.Views;
@@ -329,7 +330,8 @@ namespace Gold_Ticker.Droid.Resources.Model
                     {
                         _pre = _pre.Replace(".", ",");
                     }
-                    if (Convert.ToDouble(_pre) < grenze)
+                    // Read with the comma as decimal separator; text that is no number sets no alarm.
+                    if (!double.TryParse(_pre, NumberStyles.Number, CultureInfo.GetCultureInfo("de-DE"), out double wert) || wert < grenze)
                     {
                         PreiseActivity.favoritenListe[posi].DeletePriceAlert();
                         // Gets the text as typed, not the comma form used for the check.
@@ -392,7 +394,7 @@ namespace Gold_Ticker.Droid.Resources.Model
         /// </summary>
         public void HideKeyboard(View pView)
         {
-            // Errors, for example from a null view, are ignored. The update lock is released in
+            // Errors, for example from a null view, are ignored. The update locks are released in
             // every case.
             try
             {
@@ -403,6 +405,7 @@ namespace Gold_Ticker.Droid.Resources.Model
             }
             catch(Exception) { }
             PreiseActivity.ErlaubeInitUpdate();
+            PreiseActivity.ErlaubeRTUpdate();
         }
         /// <summary>
         /// Xamarin Gibt item Object zurück
@@ -442,6 +445,8 @@ namespace Gold_Ticker.Droid.Resources.Model
         {
             LayoutInflater factory = LayoutInflater.From(context);
             View text_entry_view = factory.Inflate(Resource.Layout.preispushdialog, null);
+            // The caller puts the refused value into this dialog's field.
+            DBpreisAlarm = text_entry_view.FindViewById<EditText>(Resource.Id.dbpreisAlarmTextView);
             AlertDialog.Builder builder = new AlertDialog.Builder(context);
             builder.SetIconAttribute(Android.Resource.Attribute.AlertDialogIcon);
             // This dialog only warns. Its single OK button dismisses it and refreshes the list.
@@ -481,12 +486,12 @@ namespace Gold_Ticker.Droid.Resources.Model
             Android.App.AlertDialog _Test = sender as Android.App.AlertDialog;
             // Follows the same rules as the Enter key: empty removes the alarm, values below
             // grenze are saved and pushed to the server, and larger values show the warning
-            // dialog.
+            // dialog. Text that is no number sets no alarm.
             if (DBpreisAlarm.Text != "")
             {
                 string _pre = DBpreisAlarm.Text;
                 _pre = _pre.Replace(".", ",");
-                if (Convert.ToDouble(_pre) < grenze)
+                if (!double.TryParse(_pre, NumberStyles.Number, CultureInfo.GetCultureInfo("de-DE"), out double wert) || wert < grenze)
                 {
                     PreiseActivity.favoritenListe[posi].DeletePriceAlert();
                     PreiseActivity.favoritenListe[posi].SetPriceAlert2(DBpreisAlarm.Text);

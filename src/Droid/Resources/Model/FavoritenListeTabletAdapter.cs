@@ -9,6 +9,7 @@ using Firebase.Iid;
 using Gold_Ticker.Class;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 
 namespace Gold_Ticker.Droid.Resources.Model
@@ -570,12 +571,13 @@ namespace Gold_Ticker.Droid.Resources.Model
                 {
                     string nszDate = viewd.Text;
                     // "." is turned into "," before parsing, so both separators are accepted for
-                    // the limit check. SetPriceAlert2 still receives the original text.
+                    // the limit check; text that is no number sets no alarm. SetPriceAlert2 still
+                    // receives the original text.
                     if (nszDate.Contains("."))
                     {
                         nszDate = nszDate.Replace(".", ",");
                     }
-                    if (Convert.ToDouble(nszDate) < grenze)
+                    if (!double.TryParse(nszDate, NumberStyles.Number, CultureInfo.GetCultureInfo("de-DE"), out double wert) || wert < grenze)
                     {
                         // Any existing alarm is removed first, so the entry never holds two
                         // alarms.
@@ -638,7 +640,7 @@ namespace Gold_Ticker.Droid.Resources.Model
                     {
                         nszDate = nszDate.Replace(".", ",");
                     }
-                    if (Convert.ToDouble(nszDate) < grenze)
+                    if (!double.TryParse(nszDate, NumberStyles.Number, CultureInfo.GetCultureInfo("de-DE"), out double wert) || wert < grenze)
                     {
                         PreiseActivity.favoritenListe[posi*2+1].DeletePriceAlert();
                         PreiseActivity.favoritenListe[posi*2+1].SetPriceAlert2(DBpreisAlarm2.Text);
@@ -699,7 +701,7 @@ namespace Gold_Ticker.Droid.Resources.Model
 
         /// <summary>
         /// Also resets changelick and rebinds the rows. Errors, such as a view with no window, are
-        /// swallowed, but updates are always allowed again afterwards.
+        /// swallowed, but init and realtime updates are always allowed again afterwards.
         /// </summary>
         public void HideKeyboard(View pView)
         {
@@ -715,6 +717,7 @@ namespace Gold_Ticker.Droid.Resources.Model
 
             }
             PreiseActivity.ErlaubeInitUpdate();
+            PreiseActivity.ErlaubeRTUpdate();
         }
 
         /// <summary>
@@ -778,9 +781,9 @@ namespace Gold_Ticker.Droid.Resources.Model
             {
                 string nszDate = DBpreisAlarm.Text;
                 nszDate = nszDate.Replace(".", ",");
-                // Parsed with the current culture, so "1.5" becomes "1,5" and is read as 1.5 where
-                // the comma is the decimal separator.
-                if (Convert.ToDouble(nszDate) < grenze)
+                // Parsed with the comma as decimal separator, so "1.5" becomes "1,5" and is read
+                // as 1.5; text that is no number sets no alarm.
+                if (!double.TryParse(nszDate, NumberStyles.Number, CultureInfo.GetCultureInfo("de-DE"), out double wert) || wert < grenze)
                 {
                     PreiseActivity.favoritenListe[posi*2].DeletePriceAlert();
 
@@ -846,7 +849,7 @@ namespace Gold_Ticker.Droid.Resources.Model
 
                 string nszDate = DBpreisAlarm2.Text;
                 nszDate = nszDate.Replace(".", ",");
-                if (Convert.ToDouble(nszDate) < grenze)
+                if (!double.TryParse(nszDate, NumberStyles.Number, CultureInfo.GetCultureInfo("de-DE"), out double wert) || wert < grenze)
                 {
                     PreiseActivity.favoritenListe[posi*2+1].DeletePriceAlert();
 

@@ -52,16 +52,16 @@ namespace Gold_Ticker.Droid.Resources.Model
 
         internal static int BerechneElementGroesseBreite(int ElementEinheit)
         {
-            // The integer division truncates before multiplying. For example, 1080/375 = 2, so 50
-            // units gives 100, not 144. Any width under 375 gives 0.
-            return (RealBreite / VorlagenBreite) * ElementEinheit;
+            // Multiplied before the integer division, so only the result is truncated. For example,
+            // 50 units on a screen 1080 wide give 1080 * 50 / 375 = 144.
+            return (RealBreite * ElementEinheit) / VorlagenBreite;
         }
 
         internal static int BerechneElementGroesseHoehe(int ElementEinheit)
         {
-            // Same truncation as the width, for example 1920/667 = 2. A VorlagenHoehe of 0 throws
-            // DivideByZeroException.
-            return (RealHoehe / VorlagenHoehe) * ElementEinheit;
+            // Same rule as the width, for example 50 units on a screen 1920 high give 143. A
+            // VorlagenHoehe of 0 throws DivideByZeroException.
+            return (RealHoehe * ElementEinheit) / VorlagenHoehe;
         }
 
         internal static void SetzeButtonGroesseBreiteUndHoehe(int elementhoehe, int elementbreite, Android.Widget.Button btn)
