@@ -56,7 +56,7 @@ namespace Gold_Ticker.Class
         /// </summary>
         internal static Niederlassung GetNiederlassungAusDe(string ort)
         {
-            Niederlassung Niederlassung = null;
+            Niederlassung niederlassung = null;
             if (NiederlassungeDe != null)
             {
 
@@ -64,7 +64,7 @@ namespace Gold_Ticker.Class
                 {
                     if (NiederlassungeDe[i].Ort == ort)
                     {
-                        Niederlassung = NiederlassungeDe[i];
+                        niederlassung = NiederlassungeDe[i];
                         break;
                     }
                 }
@@ -78,12 +78,12 @@ namespace Gold_Ticker.Class
                 {
                     if (NiederlassungeDe[i].Ort == ort)
                     {
-                        Niederlassung = NiederlassungeDe[i];
+                        niederlassung = NiederlassungeDe[i];
                         break;
                     }
                 }
             }
-            return Niederlassung;
+            return niederlassung;
         }
 
 
@@ -93,7 +93,7 @@ namespace Gold_Ticker.Class
         /// </summary>
         internal static Niederlassung GetNiederlassungAusUK(string ort)
         {
-            Niederlassung Niederlassung = null;
+            Niederlassung niederlassung = null;
             if (NiederlassungeUk != null)
             {
 
@@ -101,7 +101,7 @@ namespace Gold_Ticker.Class
                 {
                     if (NiederlassungeUk[i].Ort == ort)
                     {
-                        Niederlassung = NiederlassungeUk[i];
+                        niederlassung = NiederlassungeUk[i];
                         break;
                     }
                 }
@@ -113,12 +113,12 @@ namespace Gold_Ticker.Class
                 {
                     if (NiederlassungeUk[i].Ort == ort)
                     {
-                        Niederlassung = NiederlassungeUk[i];
+                        niederlassung = NiederlassungeUk[i];
                         break;
                     }
                 }
             }
-            return Niederlassung;
+            return niederlassung;
         }
 
         /// <summary>
@@ -127,7 +127,7 @@ namespace Gold_Ticker.Class
         /// </summary>
         internal static Niederlassung GetNiederlassungAusSuisse(string ort)
         {
-            Niederlassung Niederlassung = null;
+            Niederlassung niederlassung = null;
             if (NiederlassungeSuisse != null)
             {
 
@@ -135,7 +135,7 @@ namespace Gold_Ticker.Class
                 {
                     if (NiederlassungeSuisse[i].Ort == ort)
                     {
-                        Niederlassung = NiederlassungeSuisse[i];
+                        niederlassung = NiederlassungeSuisse[i];
                         break;
                     }
                 }
@@ -147,12 +147,12 @@ namespace Gold_Ticker.Class
                 {
                     if (NiederlassungeSuisse[i].Ort == ort)
                     {
-                        Niederlassung = NiederlassungeSuisse[i];
+                        niederlassung = NiederlassungeSuisse[i];
                         break;
                     }
                 }
             }
-            return Niederlassung;
+            return niederlassung;
         }
 
         /// <summary>
@@ -161,7 +161,7 @@ namespace Gold_Ticker.Class
         /// </summary>
         internal static Niederlassung GetNiederlassungAusEs(string ort)
         {
-            Niederlassung Niederlassung = null;
+            Niederlassung niederlassung = null;
             if (NiederlassungeEs != null)
             {
 
@@ -169,7 +169,7 @@ namespace Gold_Ticker.Class
                 {
                     if (NiederlassungeEs[i].Ort == ort)
                     {
-                        Niederlassung = NiederlassungeEs[i];
+                        niederlassung = NiederlassungeEs[i];
                         break;
                     }
                 }
@@ -181,12 +181,12 @@ namespace Gold_Ticker.Class
                 {
                     if (NiederlassungeEs[i].Ort == ort)
                     {
-                        Niederlassung = NiederlassungeEs[i];
+                        niederlassung = NiederlassungeEs[i];
                         break;
                     }
                 }
             }
-            return Niederlassung;
+            return niederlassung;
         }
 
         /// <summary>
@@ -195,7 +195,7 @@ namespace Gold_Ticker.Class
         /// </summary>
         internal static Niederlassung GetNiederlassungAusSi(string ort)
         {
-            Niederlassung Niederlassung = null;
+            Niederlassung niederlassung = null;
             if (NiederlassungeSi != null)
             {
 
@@ -203,7 +203,7 @@ namespace Gold_Ticker.Class
                 {
                     if (NiederlassungeSi[i].Ort == ort)
                     {
-                        Niederlassung = NiederlassungeSi[i];
+                        niederlassung = NiederlassungeSi[i];
                         break;
                     }
                 }
@@ -215,12 +215,12 @@ namespace Gold_Ticker.Class
                 {
                     if (NiederlassungeSi[i].Ort == ort)
                     {
-                        Niederlassung = NiederlassungeSi[i];
+                        niederlassung = NiederlassungeSi[i];
                         break;
                     }
                 }
             }
-            return Niederlassung;
+            return niederlassung;
         }
 
         internal static List<Niederlassung> GetNiederlassungDeAsList()

@@ -36,7 +36,7 @@ namespace Gold_Ticker.Droid.Resources.Model
         /// Set to 1 by ShowKeyboard and to 0 by HideKeyboard. A second tap on the alarm button
         /// while it is 1 closes the keyboard instead of opening another dialog.
         /// </summary>
-        private int changelick;
+        private int tastaturOffen;
         /// <summary>
         /// Dialog callbacks get no row position, so the row of the last alarm tap is kept here.
         /// JaClicked, OkClicked and the key handler use it as an index into
@@ -203,7 +203,7 @@ namespace Gold_Ticker.Droid.Resources.Model
                         }
                         else
                         {
-                            if (changelick == 0)
+                            if (tastaturOffen == 0)
                             {
                                 // Updates stay locked while the dialog is open. They are released
                                 // again through HideKeyboard or the dialog buttons.
@@ -387,7 +387,7 @@ namespace Gold_Ticker.Droid.Resources.Model
             // it.
             EditText focusedView = pView.FindViewById<EditText>(Resource.Id.dbpreisAlarmTextView);
             ShowMethod.ShowSoftInput(focusedView, Android.Views.InputMethods.ShowFlags.Implicit);
-            changelick = 1;
+            tastaturOffen = 1;
         }
         /// <summary>
         /// Taatstur ausschalten
@@ -400,7 +400,7 @@ namespace Gold_Ticker.Droid.Resources.Model
             {
                 var imm = (Android.Views.InputMethods.InputMethodManager)context.GetSystemService("input_method");
                 imm.HideSoftInputFromWindow(pView.WindowToken, 0);
-                changelick = 0;
+                tastaturOffen = 0;
                 OnUpdateData(PreiseActivity.favoritenListe);
             }
             catch(Exception) { }

@@ -39,7 +39,7 @@ namespace Gold_Ticker.Droid.Resources.Model
         /// to 0. An alarm-field click opens the entry dialog only while it is 0; otherwise it hides
         /// the keyboard.
         /// </summary>
-        int changelick = 0;
+        int tastaturOffen = 0;
         /// <summary>
         /// Row index of the cell whose alarm dialog was opened last. The Ok, Ja and key handlers
         /// read it later, so only one dialog at a time maps to the right entry.
@@ -222,7 +222,7 @@ namespace Gold_Ticker.Droid.Resources.Model
                                 return;
                             }
 
-                            if (changelick == 0)
+                            if (tastaturOffen == 0)
                             {
                                 // Init and realtime updates are blocked while the dialog is open.
                                 // Ok, Cancel or HideKeyboard allow them again.
@@ -404,7 +404,7 @@ namespace Gold_Ticker.Droid.Resources.Model
                                     return;
                                 }
 
-                                if (changelick == 0)
+                                if (tastaturOffen == 0)
                                 {
                                     PreiseActivity.SperreInitUpdate();
                                     PreiseActivity.SperreRTUpdate();
@@ -569,15 +569,15 @@ namespace Gold_Ticker.Droid.Resources.Model
                 TextView viewd = senr as TextView;
                 if (viewd.Text != "")
                 {
-                    string nszDate = viewd.Text;
+                    string preisText = viewd.Text;
                     // "." is turned into "," before parsing, so both separators are accepted for
                     // the limit check; text that is no number sets no alarm. SetPriceAlert2 still
                     // receives the original text.
-                    if (nszDate.Contains("."))
+                    if (preisText.Contains("."))
                     {
-                        nszDate = nszDate.Replace(".", ",");
+                        preisText = preisText.Replace(".", ",");
                     }
-                    if (!double.TryParse(nszDate, NumberStyles.Number, CultureInfo.GetCultureInfo("de-DE"), out double wert) || wert < grenze)
+                    if (!double.TryParse(preisText, NumberStyles.Number, CultureInfo.GetCultureInfo("de-DE"), out double wert) || wert < grenze)
                     {
                         // Any existing alarm is removed first, so the entry never holds two
                         // alarms.
@@ -602,7 +602,7 @@ namespace Gold_Ticker.Droid.Resources.Model
                         HideKeyboard(DBpreisAlarm);
                         al.Dismiss();
                         var d2 = AddDialogTextEntry2();
-                        DBpreisAlarm.Text = nszDate;
+                        DBpreisAlarm.Text = preisText;
                         d2.Show();
                     }
                 }
@@ -635,12 +635,12 @@ namespace Gold_Ticker.Droid.Resources.Model
                 if (viewd.Text != "")
                 {
 
-                    string nszDate = viewd.Text;
-                    if (nszDate.Contains("."))
+                    string preisText = viewd.Text;
+                    if (preisText.Contains("."))
                     {
-                        nszDate = nszDate.Replace(".", ",");
+                        preisText = preisText.Replace(".", ",");
                     }
-                    if (!double.TryParse(nszDate, NumberStyles.Number, CultureInfo.GetCultureInfo("de-DE"), out double wert) || wert < grenze)
+                    if (!double.TryParse(preisText, NumberStyles.Number, CultureInfo.GetCultureInfo("de-DE"), out double wert) || wert < grenze)
                     {
                         PreiseActivity.favoritenListe[posi*2+1].DeletePriceAlert();
                         PreiseActivity.favoritenListe[posi*2+1].SetPriceAlert2(DBpreisAlarm2.Text);
@@ -659,7 +659,7 @@ namespace Gold_Ticker.Droid.Resources.Model
                         HideKeyboard(DBpreisAlarm2);
                         al2.Dismiss();
                         var d2 = AddDialogTextEntry2();
-                        DBpreisAlarm2.Text = nszDate;
+                        DBpreisAlarm2.Text = preisText;
                         d2.Show();
                     }
                 }
@@ -684,7 +684,7 @@ namespace Gold_Ticker.Droid.Resources.Model
         }
 
         /// <summary>
-        /// Forces the keyboard open and sets changelick to 1. Updates stay blocked until
+        /// Forces the keyboard open and sets tastaturOffen to 1. Updates stay blocked until
         /// HideKeyboard runs.
         /// </summary>
         public void ShowKeyboard(View pView)
@@ -696,11 +696,11 @@ namespace Gold_Ticker.Droid.Resources.Model
             imm.ShowSoftInput(pView, Android.Views.InputMethods.ShowFlags.Forced);
             imm.ToggleSoftInput(Android.Views.InputMethods.ShowFlags.Forced, Android.Views.InputMethods.HideSoftInputFlags.ImplicitOnly);
 
-            this.changelick = 1;
+            this.tastaturOffen = 1;
         }
 
         /// <summary>
-        /// Also resets changelick and rebinds the rows. Errors, such as a view with no window, are
+        /// Also resets tastaturOffen and rebinds the rows. Errors, such as a view with no window, are
         /// swallowed, but init and realtime updates are always allowed again afterwards.
         /// </summary>
         public void HideKeyboard(View pView)
@@ -709,7 +709,7 @@ namespace Gold_Ticker.Droid.Resources.Model
             {
                 InputMethodManager imm = (InputMethodManager)context.GetSystemService(Context.InputMethodService);
                 imm.HideSoftInputFromWindow(pView.WindowToken, Android.Views.InputMethods.HideSoftInputFlags.None);
-                this.changelick = 0;
+                this.tastaturOffen = 0;
                 this.UpdateData(Gold_Ticker.Class.Favorit.GetFavoritsAsList4TabletView(PreiseActivity.favoritenListe, new List<Favorit[]>()));
             }
             catch (Exception)
@@ -779,11 +779,11 @@ namespace Gold_Ticker.Droid.Resources.Model
 
             if (DBpreisAlarm.Text != "")
             {
-                string nszDate = DBpreisAlarm.Text;
-                nszDate = nszDate.Replace(".", ",");
+                string preisText = DBpreisAlarm.Text;
+                preisText = preisText.Replace(".", ",");
                 // Parsed with the comma as decimal separator, so "1.5" becomes "1,5" and is read
                 // as 1.5; text that is no number sets no alarm.
-                if (!double.TryParse(nszDate, NumberStyles.Number, CultureInfo.GetCultureInfo("de-DE"), out double wert) || wert < grenze)
+                if (!double.TryParse(preisText, NumberStyles.Number, CultureInfo.GetCultureInfo("de-DE"), out double wert) || wert < grenze)
                 {
                     PreiseActivity.favoritenListe[posi*2].DeletePriceAlert();
 
@@ -804,7 +804,7 @@ namespace Gold_Ticker.Droid.Resources.Model
                     HideKeyboard(DBpreisAlarm);
                     d.Dismiss();
                     var dialog2 = AddDialogTextEntry2();
-                    DBpreisAlarm.Text = nszDate;
+                    DBpreisAlarm.Text = preisText;
                     dialog2.Show();
                 }
             }
@@ -847,9 +847,9 @@ namespace Gold_Ticker.Droid.Resources.Model
             if (DBpreisAlarm2.Text != "")
             {
 
-                string nszDate = DBpreisAlarm2.Text;
-                nszDate = nszDate.Replace(".", ",");
-                if (!double.TryParse(nszDate, NumberStyles.Number, CultureInfo.GetCultureInfo("de-DE"), out double wert) || wert < grenze)
+                string preisText = DBpreisAlarm2.Text;
+                preisText = preisText.Replace(".", ",");
+                if (!double.TryParse(preisText, NumberStyles.Number, CultureInfo.GetCultureInfo("de-DE"), out double wert) || wert < grenze)
                 {
                     PreiseActivity.favoritenListe[posi*2+1].DeletePriceAlert();
 
@@ -868,7 +868,7 @@ namespace Gold_Ticker.Droid.Resources.Model
                     HideKeyboard(DBpreisAlarm2);
                     d.Dismiss();
                     var dialog2 = AddDialogTextEntry2();
-                    DBpreisAlarm2.Text = nszDate;
+                    DBpreisAlarm2.Text = preisText;
                     dialog2.Show();
                 }
             }

@@ -371,9 +371,9 @@ namespace Gold_Ticker.Droid.Resources.Model
         /// Only the distances are replaced; they must still line up with the current items by
         /// index.
         /// </summary>
-        internal void UpdateData(List<string[]> DAB)
+        internal void UpdateData(List<string[]> distanzAbstandBeider)
         {
-            distanz = DAB;
+            distanz = distanzAbstandBeider;
             this.NotifyDataSetChanged();
         }
 

@@ -13,7 +13,7 @@ namespace Gold_Ticker.Droid.Resources.Model
 {
     class PermissionCheck
     {
-        private TextView DBpreisAlarm;
+        private TextView dialogText;
         private Activity activity;
 
         /// <summary>
@@ -60,9 +60,9 @@ namespace Gold_Ticker.Droid.Resources.Model
         internal AlertDialog RechtDialog()
         {
             View messageBodyView = LayoutInflater.From(Android.App.Application.Context).Inflate(Resource.Layout.RechtDialog, null);
-            DBpreisAlarm = messageBodyView.FindViewById<TextView>(Resource.Id.Neu_Dialog_text);
-            DBpreisAlarm.Focusable = true;
-            DBpreisAlarm.Text = "Bitte vergeben Sie die Berechtigungen. Ohne diese Berechtigungen funktionniert die App nicht.";
+            dialogText = messageBodyView.FindViewById<TextView>(Resource.Id.Neu_Dialog_text);
+            dialogText.Focusable = true;
+            dialogText.Text = "Bitte vergeben Sie die Berechtigungen. Ohne diese Berechtigungen funktionniert die App nicht.";
 
             var builder = new AlertDialog.Builder(activity);
             builder.SetIconAttribute(Android.Resource.Attribute.AlertDialogIcon);

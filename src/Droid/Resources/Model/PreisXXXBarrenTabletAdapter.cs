@@ -89,7 +89,7 @@ namespace Gold_Ticker.Droid.Resources.Model
 
                 TextView preisItemDatum = (TextView)view.FindViewById(Resource.Id.item_PreiseDetailansichtDatum);
                 TextView preisItemPreisBigNUmberText = (TextView)view.FindViewById(Resource.Id.item_PreiseDetailansichtBigNunberText);
-                TextView preisItemUSD = (TextView)view.FindViewById(Resource.Id.item_PreiseDetailansichtBigNunberTextEUR);
+                TextView preisItemEUR = (TextView)view.FindViewById(Resource.Id.item_PreiseDetailansichtBigNunberTextEUR);
 
                 // The labels must match the spinner strings exactly. For an unknown label the
                 // texts keep their layout defaults.
@@ -98,25 +98,25 @@ namespace Gold_Ticker.Droid.Resources.Model
                     case "Goldpreise":
 
                         preisItemPreisBigNUmberText.Text = PreiseActivity.GoldUSD;
-                        preisItemUSD.Text = PreiseActivity.GoldEur;
+                        preisItemEUR.Text = PreiseActivity.GoldEur;
 
                         break;
                     case "Silberpreise":
 
                         preisItemPreisBigNUmberText.Text = PreiseActivity.SilberUSD;
-                        preisItemUSD.Text = PreiseActivity.SilberEur;
+                        preisItemEUR.Text = PreiseActivity.SilberEur;
 
                         break;
                     case "Palladiumpreise":
 
                         preisItemPreisBigNUmberText.Text = PreiseActivity.PalladiumUSD;
-                        preisItemUSD.Text = PreiseActivity.PalladiumEur;
+                        preisItemEUR.Text = PreiseActivity.PalladiumEur;
 
                         break;
                     case "Platinpreise":
 
                         preisItemPreisBigNUmberText.Text = PreiseActivity.PlatinUSD;
-                        preisItemUSD.Text = PreiseActivity.PlatinEur;
+                        preisItemEUR.Text = PreiseActivity.PlatinEur;
 
                         break;
                     // This category has no spot price, so the header texts, including the date,
@@ -125,14 +125,14 @@ namespace Gold_Ticker.Droid.Resources.Model
 
                         preisItemDatum.Text = "";
                         preisItemPreisBigNUmberText.Text = "";
-                        preisItemUSD.Text = "";
+                        preisItemEUR.Text = "";
                       
                         break;
                 }
 
                 TordeviaStyle.setFont(preisItemDatum, TordeviaFont.PreiseListLondonspot, preiseActivity.Assets);
                 TordeviaStyle.setFont(preisItemPreisBigNUmberText, TordeviaFont.PreiseListLondonspot, preiseActivity.Assets);
-                TordeviaStyle.setFont(preisItemUSD, TordeviaFont.PreiseListLondonspot, preiseActivity.Assets);
+                TordeviaStyle.setFont(preisItemEUR, TordeviaFont.PreiseListLondonspot, preiseActivity.Assets);
 
             }
             else {
@@ -189,7 +189,7 @@ namespace Gold_Ticker.Droid.Resources.Model
 
                             if (PreiseActivity.favoritenListe.Count > 0)
                             {
-                                bool boolIsProduktFavoritFromView = false;
+                                bool wurdeEntfernt = false;
 
                                 //Alle Favoriten Produkte durchsuchen
                                 for (int u = 0; u < PreiseActivity.favoritenListe.Count; u++)
@@ -211,7 +211,7 @@ namespace Gold_Ticker.Droid.Resources.Model
                                         Favorit.DeleteFavoritWithProduktInfo(PreiseActivity.favoritenListe, p[0]);
                                         _favorit.SetImageResource(Resource.Drawable.btn_favolierteitem_normal);
 
-                                        boolIsProduktFavoritFromView = true;
+                                        wurdeEntfernt = true;
 
                                         Favorit.SaveToLokalDevice(PreiseActivity.favoritenListe, DeviceBSSystem.ANDROID);
 
@@ -223,7 +223,7 @@ namespace Gold_Ticker.Droid.Resources.Model
 
                                 // No favourite with this Gattung was found, so the tap adds the
                                 // product.
-                                if (!boolIsProduktFavoritFromView)
+                                if (!wurdeEntfernt)
                                 {
 
                                     PreiseActivity.SperreInitUpdate();
@@ -337,7 +337,7 @@ namespace Gold_Ticker.Droid.Resources.Model
 
                             if (PreiseActivity.favoritenListe.Count > 0)
                             {
-                                bool isProductFavoritFirstView = false;
+                                bool wurdeEntfernt = false;
 
                                 //Alle Favoriten Produkte durchsuchen
                                 for (int g = 0; g < PreiseActivity.favoritenListe.Count; g++)
@@ -353,7 +353,7 @@ namespace Gold_Ticker.Droid.Resources.Model
                                         Favorit.DeleteFavoritWithProduktInfo(PreiseActivity.favoritenListe, p[1]);
                                         _favorit2.SetImageResource(Resource.Drawable.btn_favolierteitem_normal);
 
-                                        isProductFavoritFirstView = true;
+                                        wurdeEntfernt = true;
 
                                         Favorit.SaveToLokalDevice(PreiseActivity.favoritenListe, DeviceBSSystem.ANDROID);
 
@@ -363,7 +363,7 @@ namespace Gold_Ticker.Droid.Resources.Model
                                     }
                                 }
 
-                                if (!isProductFavoritFirstView)
+                                if (!wurdeEntfernt)
                                 {
                                     PreiseActivity.SperreInitUpdate();
 

@@ -120,15 +120,15 @@ namespace Gold_Ticker.Droid.Resources.Model
                     {
                         // The intent starts from the application context, which has no task of its
                         // own. NewTask is therefore required, or StartActivity throws.
-                        Intent intetn = new Intent(Application.Context, typeof(WebViewActivity));
+                        Intent intent = new Intent(Application.Context, typeof(WebViewActivity));
                         // WebViewActivity reads these extra keys. IsService is passed as the
                         // string "true", not as a bool.
-                        intetn.PutExtra("menuurl", s[0].InfoSeiteURL);
-                        intetn.PutExtra("IsService", "true");
-                        intetn.PutExtra("WebViewItemName", s[0].Name);
+                        intent.PutExtra("menuurl", s[0].InfoSeiteURL);
+                        intent.PutExtra("IsService", "true");
+                        intent.PutExtra("WebViewItemName", s[0].Name);
 
-                        intetn.SetFlags(ActivityFlags.NoHistory | ActivityFlags.NewTask);
-                        Application.Context.StartActivity(intetn);
+                        intent.SetFlags(ActivityFlags.NoHistory | ActivityFlags.NewTask);
+                        Application.Context.StartActivity(intent);
                     }
                 };
 
@@ -179,13 +179,13 @@ namespace Gold_Ticker.Droid.Resources.Model
                  {
                     if (s[1].InfoSeiteURL != "")
                     {
-                        Intent intetn = new Intent(Application.Context, typeof(WebViewActivity));
-                        intetn.PutExtra("menuurl", s[1].InfoSeiteURL);
-                        intetn.PutExtra("IsService", "true");
-                        intetn.PutExtra("WebViewItemName", s[1].Name);
+                        Intent intent = new Intent(Application.Context, typeof(WebViewActivity));
+                        intent.PutExtra("menuurl", s[1].InfoSeiteURL);
+                        intent.PutExtra("IsService", "true");
+                        intent.PutExtra("WebViewItemName", s[1].Name);
 
-                        intetn.SetFlags(ActivityFlags.NoHistory | ActivityFlags.NewTask);
-                        Application.Context.StartActivity(intetn);
+                        intent.SetFlags(ActivityFlags.NoHistory | ActivityFlags.NewTask);
+                        Application.Context.StartActivity(intent);
                     }
                  };
 
