@@ -226,7 +226,6 @@ namespace Gold_Ticker.Droid.Resources.Model
                                 }
                                 catch (Exception ex)
                                 {
-                                    string _a = ex.Message;
                                     throw ex;
                                 }
                             }

@@ -832,7 +832,7 @@ namespace Gold_Ticker.Droid.Resources.Model
         private void OkClickedTextEntry2(object sender, DialogClickEventArgs e)
         {
             PreiseActivity.SperreInitUpdate();
-            ((sender as AlertDialog)).Dismiss();
+            (sender as AlertDialog).Dismiss();
             UpdateData(Gold_Ticker.Class.Favorit.GetFavoritsAsList4TabletView(PreiseActivity.favoritenListe, new List<Favorit[]>()));
             PreiseActivity.ErlaubeInitUpdate();
         }

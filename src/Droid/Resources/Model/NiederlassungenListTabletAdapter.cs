@@ -201,7 +201,6 @@ namespace Gold_Ticker.Droid.Resources.Model
                 RLNiedLLICombine.FocusableInTouchMode = false;
                 RLNiedLLICombine.Click += delegate
                 {
-                    Uri.Parse("");
                     // Spaces in street and PLZ become '+' for the query, e.g. "Haupt Str 5" gives
                     // "Haupt+Str+5"; Ort is added without that replacement. "mode=d" asks for
                     // driving directions.
