@@ -381,7 +381,7 @@ namespace Gold_Ticker.Droid.Resources.Model
         {
             PreiseActivity.SperreInitUpdate();
             pView.RequestFocus();
-            var ShowMethod = (Android.Views.InputMethods.InputMethodManager)context.GetSystemService("input_method");
+            var ShowMethod = (Android.Views.InputMethods.InputMethodManager)context.GetSystemService(Context.InputMethodService);
             // Looks up the field by id inside pView, so pView must be the alarm field or contain
             // it.
             EditText focusedView = pView.FindViewById<EditText>(Resource.Id.dbpreisAlarmTextView);
@@ -397,8 +397,8 @@ namespace Gold_Ticker.Droid.Resources.Model
             // every case.
             try
             {
-                var imm = (Android.Views.InputMethods.InputMethodManager)context.GetSystemService("input_method");
-                imm.HideSoftInputFromWindow(pView.WindowToken, 0);
+                var imm = (Android.Views.InputMethods.InputMethodManager)context.GetSystemService(Context.InputMethodService);
+                imm.HideSoftInputFromWindow(pView.WindowToken, Android.Views.InputMethods.HideSoftInputFlags.None);
                 tastaturOffen = 0;
                 OnUpdateData(PreiseActivity.favoritenListe);
             }
