@@ -59,7 +59,6 @@ namespace Gold_Ticker.Class
             // appended to.
             using FileStream myWriter = new FileStream(dateipfad, FileMode.Create);
             mySerializer.Serialize(myWriter, webstartxml);
-            myWriter.Dispose();
             webstartxml = null;
         }
         /// <summary>
@@ -73,7 +72,6 @@ namespace Gold_Ticker.Class
             {
                 using FileStream myFileStream = new FileStream(dateiname, FileMode.Open, FileAccess.Read);
                 webstartxml = (WebStartXml)mySerializer.Deserialize(myFileStream);
-                myFileStream.Close();
             }
             catch (Exception)
             {
